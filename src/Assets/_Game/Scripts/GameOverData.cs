@@ -1,0 +1,12 @@
+using System;
+
+[Serializable]
+public class GameOverData
+{
+    public GameOverReason Reason;
+    public string Status;
+
+    public GameOverData()
+    {
+    }
+}
