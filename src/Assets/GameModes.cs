@@ -1,0 +1,8 @@
+using System;
+
+public enum GameModes
+{
+    Classic,
+    Challenge,
+    MPACAMTT
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface ICopy<T>
+{
+    T Copy();
+}

@@ -1,0 +1,32 @@
+// Stand-in for Unity's Debug (headless player): log lines to stderr, thread-safe.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        static readonly object gate = new object();
+
+        public static bool isDebugBuild { get { return true; } }
+
+        static void Write(string level, object message, Object context)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            if (!(context is null)) text += " (" + context.name + ")";
+            lock (gate) Console.Error.WriteLine(level + text);
+        }
+
+        public static void Log(object message) { Write("", message, null); }
+        public static void Log(object message, Object context) { Write("", message, context); }
+        public static void LogWarning(object message) { Write("Warning: ", message, null); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message, context); }
+        public static void LogError(object message) { Write("Error: ", message, null); }
+        public static void LogError(object message, Object context) { Write("Error: ", message, context); }
+        public static void LogException(Exception exception) { Write("Error: ", exception, null); }
+        public static void LogException(Exception exception, Object context) { Write("Error: ", exception, context); }
+        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args), null); }
+        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args), null); }
+        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args), null); }
+        public static void Break() { }
+    }
+}

@@ -1,0 +1,6 @@
+// Stand-in for Unity's small engine enums (headless player): SendMessageOptions, Space.
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+    public enum Space { World = 0, Self = 1 }
+}

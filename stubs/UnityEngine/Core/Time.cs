@@ -1,0 +1,34 @@
+// Stand-in for Unity's Time (headless player): frame clock advanced by Headless.Player.Step; real time is the accumulated unscaled time.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal static float s_LevelLoadTime;
+
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+        public static float timeSinceLevelLoad { get { return time - s_LevelLoadTime; } }
+
+        internal static void Advance(float dt)
+        {
+            unscaledDeltaTime = dt;
+            deltaTime = dt * timeScale;
+            unscaledTime += dt;
+            time += deltaTime;
+            frameCount++;
+        }
+
+        internal static void Reset()
+        {
+            time = deltaTime = unscaledDeltaTime = unscaledTime = s_LevelLoadTime = 0f;
+            timeScale = 1f;
+            frameCount = 0;
+        }
+    }
+}
