@@ -20,10 +20,11 @@ public static class Program
         {
             if (args[i] == "--data")
                 data = args[++i];
+            else if (args[i] == "--fb-user")
+                Facebook.FacebookSignIn.User = args[++i];
         }
         Player.DataPath = Path.GetFullPath(data);
-        Scenes.Register();
-        Player.LoadScene("MainMenu");
+        Scenes.Start();
 
         var commands = new BlockingCollection<string>();
         var reader = new Thread(() =>

@@ -1,17 +1,21 @@
 // The scenes as the game's scene files held them: each builder creates the objects of one scene.
-using UnityEngine;
+using IxlaVel.Gaming.Engine;
 using UnityEngine.Headless;
 
 public static class Scenes
 {
     public static void Register()
     {
-        Player.RegisterScene("MainMenu", BuildMainMenu);
+        Player.RegisterScene("MainMenu", MainMenuScene.Build);
+        Player.RegisterScene("GamePlay", GamePlayScene.Build);
+        Player.StatusLine = () => "layer: " + GameEngine.CurrentLayer;
     }
 
-    static void BuildMainMenu()
+    // What the player does on launch: the persistent managers, then the first scene.
+    public static void Start()
     {
-        var spinner = new GameObject("Spinner");
-        spinner.AddComponent<RotateScript>().speed = 180;
+        Register();
+        Persistent.Build();
+        Player.LoadScene("MainMenu");
     }
 }

@@ -16,9 +16,9 @@ public class PlayerTests
     [Fact]
     public void HostSceneTurnsTheSpinner()
     {
-        Scenes.Register();
-        Player.LoadScene("MainMenu");
-        var spinner = Player.Find("Spinner");
+        Scenes.Start();
+        IxlaVel.Gaming.Engine.Singleton<GUtility>.Me.ShowProgessDialog("", "");
+        var spinner = Player.Find("Loading");
         float before = spinner.transform.eulerAngles.z;
         Player.Run(0.5f);
         Assert.NotEqual(before, spinner.transform.eulerAngles.z, 1);

@@ -51,6 +51,8 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType)
         {
+            foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type t in r.Types) if (GetComponent(t) == null) AddComponent(t);
             Component c = Engine.Attach(this, componentType);
             Engine.Sync(this);
             return c;

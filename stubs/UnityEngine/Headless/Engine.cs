@@ -202,6 +202,8 @@ namespace UnityEngine.Headless
 
         public static void Reset()
         {
+            // as on quitting: every object is disabled and destroyed with its messages
+            foreach (GameObject root in Roots()) DestroyNow(root);
             foreach (GameObject go in Objects.ToArray()) { go.m_Destroyed = true; foreach (Component c in go.m_Components) c.m_Destroyed = true; }
             Objects.Clear(); Behaviours.Clear(); Scenes.Clear(); pendingDestroy.Clear(); pendingScene = null; InFrame = false;
             Scheduler.Reset();

@@ -25,9 +25,9 @@ public class WebService : Singleton<WebService> {
 	public TextMesh ChOpNameText;
 	public TextMesh ChRespText;
 	[Space(10f)]
-	public GameZalletiaTranslator.TextTranslator TTWantToPaly;	
-	public GameZalletiaTranslator.TextTranslator TTBtnYes;
-	public GameZalletiaTranslator.TextTranslator TTBtnNo;
+	public GarviZoTranslator.TextTranslator TTWantToPaly;	
+	public GarviZoTranslator.TextTranslator TTBtnYes;
+	public GarviZoTranslator.TextTranslator TTBtnNo;
 
 	private string chalFBID = string.Empty;
 	private string lastLayer = string.Empty;

@@ -1,0 +1,8 @@
+using System;
+
+// What the bet screen was opened for.
+public enum BetFor
+{
+	Random,
+	FriendChallenge
+}

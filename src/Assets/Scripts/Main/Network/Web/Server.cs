@@ -1,0 +1,9 @@
+using System;
+
+// Which web server WebService talks to.
+public enum Server
+{
+	DeveloperLocal,
+	AWSTest,
+	AWSLive
+}

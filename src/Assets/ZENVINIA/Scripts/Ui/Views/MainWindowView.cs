@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZENVINIA
+{
+	/// <summary>
+	/// View of the main multiplayer window (its buttons are wired to MainWindowControl).
+	/// </summary>
+	public class MainWindowView : WindowView
+	{
+	}
+}

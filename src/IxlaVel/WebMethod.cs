@@ -1,0 +1,6 @@
+// HTTP method of a web request; its name is sent as is.
+public enum WebMethod
+{
+    GET,
+    POST
+}

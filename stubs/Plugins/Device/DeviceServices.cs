@@ -1,0 +1,12 @@
+// Stand-in for the device's platform services (promo-code redeeming, store reviews, leaderboards,
+// Facebook app invites and pages): none is available here; each call says so in the log.
+namespace Device
+{
+    public static class DeviceServices
+    {
+        public static void NotAvailable(string service)
+        {
+            UnityEngine.Debug.Log("Device: " + service + " is not available");
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for ex2D's exSpriteFont (bitmap-font text of the ex2D sprite plugin): holds the text and colour it shows.
+using UnityEngine;
+
+public class exSpriteFont : MonoBehaviour
+{
+    public string text = "";
+    public Color color = Color.white;
+}
