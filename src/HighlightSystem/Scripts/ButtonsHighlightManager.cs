@@ -111,7 +111,7 @@ namespace ButtonsHighlightSystem {
                 currentButtonPos.z -= 1;
                 buttonHighlight.transform.position = currentButtonPos;
 
-                if (currentButton.gameObject.activeInHierarchy) {
+                if (highlightSystemEnabled && currentButton.gameObject.activeInHierarchy) {
                     buttonHighlight.gameObject.SetActive(true);
                 } else {
                     buttonHighlight.gameObject.SetActive(false);

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+namespace ButtonsHighlightSystem {
+    public delegate Bounds BoundsCalculationMethod(params object[] p);
+}

@@ -1,0 +1,3 @@
+namespace ButtonsHighlightSystem {
+    public delegate bool CustomIsButtonActiveMethod(params object[] p);
+}

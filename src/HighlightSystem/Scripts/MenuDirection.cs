@@ -1,0 +1,8 @@
+namespace ButtonsHighlightSystem {
+    public enum MenuDirection {
+        UP,
+        DOWN,
+        LEFT,
+        RIGHT
+    }
+}

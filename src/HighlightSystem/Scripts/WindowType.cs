@@ -1,0 +1,7 @@
+namespace ButtonsHighlightSystem {
+    public enum WindowType {
+        NONE,
+        MAIN,
+        POPUP
+    }
+}
