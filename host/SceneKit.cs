@@ -90,7 +90,7 @@ public static class SceneKit
         {
             foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.IsNotSerialized || field.IsInitOnly
+                if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsInitOnly
                     || field.IsDefined(typeof(HideInInspector)))
                     continue;
                 var value = field.GetValue(component);

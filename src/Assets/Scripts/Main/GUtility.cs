@@ -170,7 +170,6 @@ public class GUtility : Singleton<GUtility>
 
 	private void Awake()
 	{
-		Singleton<GUtility>.Me = this;
 		DontDestroyOnLoad(gameObject);
 
 		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "StartGame");
@@ -180,6 +179,8 @@ public class GUtility : Singleton<GUtility>
 		LoadModeSettings();
 		LoadPProgress();
 		SetMode(0);
+		// set once loaded: the web service's threads read the progress through Me
+		Singleton<GUtility>.Me = this;
 	}
 
 	private void OnEnable()

@@ -1,0 +1,81 @@
+using IxlaVel.Gaming.Engine;
+using UnityEngine;
+using UnityEngine.Headless;
+using Xunit;
+
+public class MenuTests
+{
+    readonly string data = Play.NewData();
+
+    [Fact]
+    public void TheProgramStartsOnTheMainMenu()
+    {
+        Play.Start(data);
+        Assert.Equal("MainMenu", GameEngine.CurrentLayer);
+        Assert.Contains("MainMenu/Menu/Classic: Classic", Player.Screen());
+        Assert.EndsWith("</color>0", Play.Text("Menu/Coins/Count"));
+    }
+
+    [Fact]
+    public void TheSoundChoiceSurvivesARestart()
+    {
+        Play.Start(data);
+        Play.Click("Sound");
+        Assert.Contains("(sound off)", Player.Screen());
+        Play.Start(data);
+        Assert.Contains("(sound off)", Player.Screen());
+        Assert.True(Singleton<GUtility>.Me.PProgress.IsMute);
+    }
+
+    [Fact]
+    public void SettingsOpenAndCloseBackToTheMainMenu()
+    {
+        Play.Start(data);
+        Play.Click("Settings");
+        Assert.Equal("Settings", GameEngine.CurrentLayer);
+        Assert.Equal("Log in", Play.Text("Settings/Facebook"));
+        Play.Click("Settings/Close");
+        Assert.Equal("MainMenu", GameEngine.CurrentLayer);
+    }
+
+    [Fact]
+    public void APickedLanguageTranslatesTheMenusAndSurvivesARestart()
+    {
+        Play.Start(data);
+        Play.Click("Settings");
+        Play.Click("Language");
+        Assert.Equal("Localization", GameEngine.CurrentLayer);
+        Play.Click("German");
+        Assert.Equal("Settings", GameEngine.CurrentLayer);
+        Assert.Equal("Sprache", Play.Text("Settings/Language"));
+        Assert.Equal("German", Player.Find("Settings/Flag").GetComponent<SpriteRenderer>().sprite.name.Replace("LangFlag/", ""));
+        Play.Start(data);
+        Assert.Equal("Klassisch", Play.Text("Menu/Classic"));
+    }
+
+    [Fact]
+    public void BuyingAPackInTheStoreAddsNoCoinsWhenUnpaid()
+    {
+        Play.Start(data);
+        Play.Click("Menu/Store");
+        Assert.Equal("Store", GameEngine.CurrentLayer);
+        Assert.Contains("MainMenu/Store/Mini: BUY", Player.Screen());
+        Play.Click("Mini");
+        Assert.Equal(0, Singleton<GUtility>.Me.PProgress.Coins);
+        Play.Click("Store/Close");
+        Assert.Equal("MainMenu", GameEngine.CurrentLayer);
+    }
+
+    [Fact]
+    public void FacebookLoginAndLogoutFromTheSettings()
+    {
+        Play.Start(data, "1001:Ann");
+        Play.Click("Settings");
+        Play.Click("Settings/Facebook");
+        Assert.Equal("Log out", Play.Text("Settings/Facebook"));
+        Assert.Equal("1001", Singleton<GUtility>.Me.PProgress.MyFBInfo.ID);
+        Play.Click("Settings/Facebook");
+        Assert.Equal("Log in", Play.Text("Settings/Facebook"));
+        Assert.StartsWith("G_", Singleton<GUtility>.Me.PProgress.MyFBInfo.ID);
+    }
+}
