@@ -12,16 +12,7 @@ public static class MainMenuScene
         var root = Obj("MainMenu");
         root.SetActive(false);
 
-        var web = root.AddComponent<WebService>();
-        web.Server2Use = Server.AWSLive;
-        web.ChRespPopup = Obj("Challenge", root);
-        web.TTWantToPaly = Add<TextTranslator>("WantsToPlay", web.ChRespPopup);
-        web.TTWantToPaly.key = "wantsPlay";
-        web.TTWantToPaly.textToInsert = new string[1];
-        web.ChOpNameText = Add<TextMesh>("Name", web.ChRespPopup);
-        web.TTBtnYes = Label(Btn(web.ChRespPopup, "Accept", "ChallangeResp", "ChallengeNotif", "Yes").gameObject, "Yes");
-        web.TTBtnNo = Label(Btn(web.ChRespPopup, "Decline", "ChallangeResp", "ChallengeNotif", "No").gameObject, "No");
-        web.ChRespPopup.SetActive(false);
+        WebServiceObjects(root);
 
         var main = root.AddComponent<MainMenu>();
         main.MainMenuParentObj = Obj("Menu", root);
@@ -68,8 +59,23 @@ public static class MainMenuScene
         var store = root.AddComponent<StoreMenu>();
         StoreObjects(store, root);
 
+        MultiplayerScene.Build(root);
         main.MenusParents = new List<GameObject> { set, lang.LangMenuParentObj, store.StoreMenuParentObj };
         Open(root);
+    }
+
+    // The web service with its challenge popup, also in the "GamePlay" scene.
+    public static void WebServiceObjects(GameObject root)
+    {
+        var web = root.AddComponent<WebService>();
+        web.Server2Use = Server.AWSLive;
+        web.ChRespPopup = Obj("Challenge", root);
+        web.TTWantToPaly = Label(Obj("WantsToPlay", web.ChRespPopup), "wantsPlay");
+        web.TTWantToPaly.textToInsert = new string[1];
+        web.ChOpNameText = Add<TextMesh>("Name", web.ChRespPopup);
+        web.TTBtnYes = Label(Btn(web.ChRespPopup, "Accept", "ChallangeResp", "ChallengeNotif", "Yes").gameObject, "Yes");
+        web.TTBtnNo = Label(Btn(web.ChRespPopup, "Decline", "ChallangeResp", "ChallengeNotif", "No").gameObject, "No");
+        web.ChRespPopup.SetActive(false);
     }
 
     // The store's objects, also in the "GamePlay" scene.

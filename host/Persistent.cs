@@ -18,16 +18,16 @@ public static class Persistent
         g.FunlinersData = new List<string> { "Looking for a {0}worthy{1} opponent", "Warming up the {0}hexagons{1}", "Shuffling the {0}cells{1}" };
 
         g.CustPopup = Obj("Popup", root);
-        g.CustTitleTT = Add<GarviZoTranslator.TextTranslator>("Title", g.CustPopup);
-        g.CustMessageTT = Add<GarviZoTranslator.TextTranslator>("Message", g.CustPopup);
-        g.CustMessage2TT = Add<GarviZoTranslator.TextTranslator>("Message2", g.CustPopup);
+        g.CustTitleTT = Translated("Title", g.CustPopup);
+        g.CustMessageTT = Translated("Message", g.CustPopup);
+        g.CustMessage2TT = Translated("Message2", g.CustPopup);
         g.CustOKButton = Btn(g.CustPopup, "OK", "CustPopupClicked", "Custom Popup", "OK");
         g.CustYesButton = Btn(g.CustPopup, "Yes", "CustPopupClicked", "Custom Popup", "Yes");
         g.CustNoButton = Btn(g.CustPopup, "No", "CustPopupClicked", "Custom Popup", "No");
         g.CustPopup.SetActive(false);
 
         g.MMesPopup = Obj("FriendMessage", root);
-        g.MMesTT = Add<GarviZoTranslator.TextTranslator>("Text", g.MMesPopup);
+        g.MMesTT = Translated("Text", g.MMesPopup);
         g.MMesCloseButton = Btn(g.MMesPopup, "CloseMessage", "HideMMes", "MMes");
         g.MMesPopup.SetActive(false);
 
@@ -42,7 +42,7 @@ public static class Persistent
 
         root.AddComponent<PhotonClient>();
         root.AddComponent<FBService>();
-        root.AddComponent<BGSound>().BGClips = new[] { new AudioClip("menu", 60), new AudioClip("game", 60) };
+        root.AddComponent<BGSound>().BGClips = new AudioClip[4];
         root.AddComponent<SFX>().SFXClips = new AudioClip[12];
         root.AddComponent<RemoteNotiManager>();
         root.AddComponent<BackButtonManager>();

@@ -50,6 +50,12 @@ public static class SceneKit
         return tt;
     }
 
+    // A text object whose key the game sets.
+    public static TextTranslator Translated(string name, GameObject parent)
+    {
+        return Label(Obj(name, parent), "");
+    }
+
     // Art shown as text: an icon the player reads in the screen dump.
     public static GameObject Icon(GameObject parent, string name, string text)
     {

@@ -8,6 +8,7 @@ public static class Scenes
     {
         Player.RegisterScene("MainMenu", MainMenuScene.Build);
         Player.RegisterScene("GamePlay", GamePlayScene.Build);
+        ZenviniaObjects.Register();
         Player.StatusLine = () => "layer: " + GameEngine.CurrentLayer;
     }
 
@@ -15,6 +16,7 @@ public static class Scenes
     public static void Start()
     {
         Register();
+        GarviZoTranslator.Translator.UseLanguage(GarviZoTranslator.Translator.DefaultLanguage);
         Persistent.Build();
         Player.LoadScene("MainMenu");
     }

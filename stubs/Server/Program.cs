@@ -1,5 +1,5 @@
-// Stand-in for the game's servers: starts the Photon relay stand-in on 127.0.0.1 and runs until stopped.
-// Usage: Server [--relay PORT] [--http PORT]   (relay 5055; --http is taken for the web APIs that follow)
+// Stand-in for the game's servers: starts, on 127.0.0.1, the web service and ZENVINIA APIs over HTTP and the
+// Photon relay, and runs until stopped.  Usage: Server [--http PORT] [--relay PORT]   (5080 and 5055)
 using System;
 using System.Threading;
 
@@ -10,6 +10,7 @@ namespace GameServer
         public static int Main(string[] args)
         {
             int relayPort = 5055;
+            int httpPort = 5080;
             for (int i = 0; i < args.Length; i++)
             {
                 switch (args[i])
@@ -19,7 +20,6 @@ namespace GameServer
                             return Usage();
                         break;
                     case "--http":
-                        int httpPort;
                         if (i + 1 >= args.Length || !int.TryParse(args[++i], out httpPort))
                             return Usage();
                         break;
@@ -31,12 +31,16 @@ namespace GameServer
             var relay = new Relay(relayPort);
             relay.Start();
             Console.WriteLine("Photon relay on 127.0.0.1:" + relay.Port);
+            var http = new HttpServer(httpPort);
+            http.Start();
+            Console.WriteLine("Web service and ZENVINIA APIs on http://127.0.0.1:" + http.Port);
 
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
             AppDomain.CurrentDomain.ProcessExit += (sender, e) => stop.Set();
             stop.WaitOne();
             relay.Stop();
+            http.Stop();
             return 0;
         }
 

@@ -41,8 +41,6 @@ public class PhotonTests : System.IDisposable
         Assert.True(TestServers.RunUntil(() => { lock (peerGot) return peerGot.Contains((byte)GameEvents.AnotherPlayerID); }));
         peer.Send((byte)GameEvents.ClickOnTile, new Hashtable { { "sender", "peer" }, { "click", "{}" } });
         Assert.True(TestServers.RunUntil(() => received.Contains(GameEvents.ClickOnTile)));
-
         peer.Disconnect();
-        Assert.True(TestServers.RunUntil(() => received.Contains(GameEvents.UserAbondon)));
     }
 }

@@ -25,15 +25,19 @@ static class TestServers
         Player.RegisterResource("LocalParameters", new TextAsset(text));
     }
 
-    // Steps frames (sleeping a little, as the network answers in real time) until done or the seconds pass.
+    // Steps frames until done or the seconds pass, at twice the wall clock: the network answers in real time and
+    // the game times taps with the wall clock (a tap within 0.1 s of the last is dropped).
     public static bool RunUntil(System.Func<bool> done, float seconds = 10)
     {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         for (float t = 0; t < seconds; t += 0.05f)
         {
             if (done())
                 return true;
             Player.Step(0.05f);
-            Thread.Sleep(10);
+            int ahead = (int)(t * 500 - clock.ElapsedMilliseconds);
+            if (ahead > 0)
+                Thread.Sleep(ahead);
         }
         return done();
     }

@@ -3251,6 +3251,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 			                                     "looptype", iTween.LoopType.pingPong,
 			                                     "easeType", iTween.EaseType.linear, "name", "blockAnimation"));
 			
+			List<Model.GamePiece> blockPieces = GamePieces;
 			yield return StartCoroutine(GameEngine.Wait(1));
 			
 			BlockMsgBottomParGObj.SetActive(false);
@@ -3279,11 +3280,11 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 							iTween.Stop(tb.TextM.gameObject, true);
 							iTween.Stop(tb.cell.gameObject, true);
 					
-							if(GamePieces.First().X == x && GamePieces.First().Y == y)
+							if(blockPieces.First().X == x && blockPieces.First().Y == y)
 							{
 								tb.StopBlockinAnimation();
 							}
-							else if(GamePieces.Last().X == x && GamePieces.Last().Y == y)
+							else if(blockPieces.Last().X == x && blockPieces.Last().Y == y)
 							{
 								tb.StopBlockinAnimation();
 							}

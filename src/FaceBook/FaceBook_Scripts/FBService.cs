@@ -100,6 +100,7 @@ public class FBService : Singleton<FBService>
         info.Name = PluginManager.FacebookUserName();
         info.PhotoURL = PluginManager.FacebookPictureURL();
         info.Token = PluginManager.FacebookAccessToken();
+        ZENVINIA.PlayerProfile.myNickname = info.Name;
         Singleton<GUtility>.Me.SavePProgres();
         MyDebug.Log("FBService::PluginLoginEListner => Logged in as " + info.ID + " (" + info.Name + ")");
 

@@ -67,7 +67,7 @@ namespace UnityEngine.Headless
         static IEnumerable<GameObject> Live()
         {
             foreach (GameObject go in Engine.Objects.ToArray()) if (!go.m_Destroyed && go.activeInHierarchy) yield return go;
-            foreach (GameObject go in Engine.Objects.ToArray()) if (!go.m_Destroyed && !go.activeInHierarchy) yield return go;
+            foreach (GameObject go in Engine.Objects.ToArray()) if (!go.m_Destroyed && !go.activeInHierarchy && !go.m_Transform.root.gameObject.m_IsPrefab) yield return go;
         }
 
         // Exact path "Root/Child", then a path suffix, then a plain name; active objects first.
@@ -82,6 +82,9 @@ namespace UnityEngine.Headless
         public static void Click(GameObject go)
         {
             if (!go || !go.activeInHierarchy) { Debug.LogWarning("Click: " + (go ? go.name : "null") + " is not active"); return; }
+            // the tap lands on what the object shows: a child that handles clicks when the object itself does not
+            if (!HasHandler(go))
+                foreach (Transform t in go.GetComponentsInChildren<Transform>()) if (HasHandler(t.gameObject)) { go = t.gameObject; break; }
             Input.Click(go.transform.position);
             PointerEventData data = new PointerEventData { position = new Vector2(Input.mousePosition.x, Input.mousePosition.y), pointerPress = go };
             foreach (Component c in Handlers(go)) if (c is IPointerDownHandler h) Safe(() => h.OnPointerDown(data));
@@ -90,6 +93,12 @@ namespace UnityEngine.Headless
             foreach (Component c in Handlers(go)) if (c is MonoBehaviour b) Messages.Call(b, "OnMouseUp");
             foreach (Component c in Handlers(go)) if (c is MonoBehaviour b) Messages.Call(b, "OnMouseUpAsButton");
             foreach (Component c in Handlers(go)) if (c is IPointerClickHandler h) Safe(() => h.OnPointerClick(data));
+        }
+
+        static bool HasHandler(GameObject go)
+        {
+            foreach (Component c in Handlers(go)) if (c is MonoBehaviour || c is IPointerClickHandler) return true;
+            return false;
         }
 
         static IEnumerable<Component> Handlers(GameObject go)

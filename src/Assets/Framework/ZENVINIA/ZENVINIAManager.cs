@@ -51,6 +51,8 @@ namespace ZENVINIA
 		/// <summary>Category of the challenges shown last.</summary>
 		private string challengeCategory = "open";
 		private bool downloadGhost;
+		/// <summary>The opponent of the challenge being played: its report shows the result against it.</summary>
+		private Ranking challengedOpponent;
 
 		private ChallengeModeScreenControl challengeModeScreenControl
 		{
@@ -71,6 +73,25 @@ namespace ZENVINIA
 			DontDestroyOnLoad(gameObject);
 
 			ZENVINIARequests.errorDelegate = OnRequestError;
+			MultiplayerState.isZENVINIAInitialized = false;
+			PluginManager.FacebookLoginEvent += OnFacebookLogin;
+		}
+
+		private void OnDestroy()
+		{
+			PluginManager.FacebookLoginEvent -= OnFacebookLogin;
+		}
+
+		/// <summary>
+		/// A guest who logs in to Facebook anywhere in the game (settings, a resumed session) plays on with the Facebook id.
+		/// </summary>
+		private void OnFacebookLogin()
+		{
+			if (!MultiplayerState.isZENVINIAInitialized || !PlayerProfile.isLoggedInAsGuest)
+				return;
+
+			PlayerProfile.myNickname = PluginManager.FacebookUserName();
+			Client.Instance.LoginToFacebookRequest();
 		}
 
 		/// <summary>
@@ -137,6 +158,40 @@ namespace ZENVINIA
 			MyDebug.Log("ZENVINIA initialized, player " + ZENVINIARequests.playerID);
 
 			ZENVINIAHandler.OnInitialized();
+			CheckReward();
+		}
+
+		/// <summary>
+		/// Asks the server for the rewards the player's rankings earned and has them authenticated.
+		/// </summary>
+		public void CheckReward()
+		{
+			Client.Instance.requestQueue.Add(ZENVINIARequests.GetReward((rewardsJson, ranksJson, authorization, hashstamp, error) =>
+			{
+				if (rewardsJson != null && error == null)
+					AuthenticateReward(rewardsJson, ranksJson, authorization, hashstamp);
+			}));
+		}
+
+		/// <summary>
+		/// Grants the rewards (shown; their coins through ZENVINIAHandler.RewardEvent) only when AuthReward answers,
+		/// for the stamp of the request that brought them, the authorization they came with.
+		/// </summary>
+		public void AuthenticateReward(string rewardsJson, string ranksJson, string authorization, string hashstamp)
+		{
+			List<Reward> rewards = ResponseParser.Reward(rewardsJson, ranksJson);
+			Client.Instance.requestQueue.Add(ZENVINIARequests.AuthReward((code, currentHashstamp, rewardHashstamp) =>
+			{
+				if (string.IsNullOrEmpty(code) || code != authorization)
+				{
+					MyDebug.Log("ZENVINIA: reward of " + rewardHashstamp + " not authenticated, not granted");
+					return;
+				}
+
+				MultiplayerState.isUIEnabled = true;
+				foreach (Reward reward in rewards)
+					ZENVINIASingleton<ScreenControl>.Instance.rewardWindowControl.Show(reward);
+			}, hashstamp));
 		}
 
 		private void OnRequestError(string message)
@@ -144,6 +199,9 @@ namespace ZENVINIA
 			MyDebug.Log("ZENVINIA request failed: " + message);
 
 			challengeModeScreenControl.DisplayError();
+
+			if (ZENVINIASingleton<ScreenControl>.Instance.rankingWindowControl.isRegistered)
+				ZENVINIASingleton<ScreenControl>.Instance.popupWindowControl.Show("Error", message, null);
 		}
 
 		#endregion
@@ -262,6 +320,7 @@ namespace ZENVINIA
 			MultiplayerState.isUIEnabled = true;
 
 			challengeModeScreenControl.Show(type, challengeCategory);
+			CheckReward();
 		}
 
 		public void HideChallengeScreen()
@@ -309,6 +368,7 @@ namespace ZENVINIA
 			ZENVINIAHandler.HideChallengeScreen();
 
 			Ranking opponent = ChallengeModeScreenControl.selectedOpponent;
+			challengedOpponent = opponent;
 
 			if (!downloadGhost || opponent == null || opponent.id == ZENVINIARequests.playerID)
 			{
@@ -357,10 +417,26 @@ namespace ZENVINIA
 
 			string category = additive ? AdditiveCategory : (categoryChosen ?? checkedCategory);
 
-			Request request = ZENVINIARequests.ReportHighscore(ghostUrl => ReportHighscoreSuccessful(ghostUrl, additionalData), category, score, scoreText, primaryData);
+			Ranking opponent = challengedOpponent;
+			challengedOpponent = null;
+			Request request = ZENVINIARequests.ReportHighscore(ghostUrl =>
+			{
+				ReportHighscoreSuccessful(ghostUrl, additionalData);
+				if (opponent != null)
+					ShowChallengeResult(score, scoreText, opponent);
+			}, category, score, scoreText, primaryData);
 			Client.Instance.requestQueue.Add(request);
 
 			challengeModeScreenControl.SetRefreshFlags();
+		}
+
+		private void ShowChallengeResult(float score, string scoreText, Ranking opponent)
+		{
+			CallbackIfNoRetry = () => { };
+			Result result = new Result(PlayerProfile.myNickname, scoreText ?? score.ToString(), (int)score,
+				string.IsNullOrEmpty(opponent.nickname) ? "Guest" : opponent.nickname, opponent.scoreText, (int)opponent.score, false,
+				score > opponent.score ? Result.Winner.Player : score < opponent.score ? Result.Winner.Opponent : Result.Winner.Draw);
+			ZENVINIAHandler.ShowSinglePlayerResultScreen(result);
 		}
 
 		private void ReportHighscoreSuccessful(string ghostUrl, byte[] additionalData)

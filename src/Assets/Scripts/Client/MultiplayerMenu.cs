@@ -959,8 +959,8 @@ public class MultiplayerMenu : MonoBehaviour
         Singleton<GUtility>.Me.GoToMenu = string.Empty;
         Singleton<GUtility>.Me.JoinType = MPJoinType.None;
         PFindBackButton.SetDisable(false);
+        yield return StartCoroutine(FindMP(betAmount));
         ConnectJoinRandom();
-        StartCoroutine(FindMP(betAmount));
 
         yield return new WaitForSeconds(0f);
     }

@@ -175,6 +175,7 @@ public class GUtility : Singleton<GUtility>
 		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "StartGame");
 		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "CustPopupClicked");
 		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "HideMMes");
+		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "GoToHome");
 
 		LoadModeSettings();
 		LoadPProgress();
@@ -188,6 +189,19 @@ public class GUtility : Singleton<GUtility>
 		PluginManager.InAppSucessEvent += InAppSucessEListner;
 		ZENVINIAHandler.DisableTouchesInGame += DisableTouchesEListner;
 		ZENVINIAHandler.EnableTouchesInGame += EnableTouchesEListner;
+		ZENVINIAHandler.RewardEvent += AddInCoin;
+	}
+
+	// ZENVINIA starts with the game: a challenge is a Classic game, its back button returns to the multiplayer screen.
+	private void Start()
+	{
+		ZENVINIAHandler.StartZENVINIAManager((string primaryData, byte[] additionalData) => StartGame(new ButtonEventArgs { Data = "0" }), BackToMultiplayer);
+	}
+
+	private void BackToMultiplayer()
+	{
+		GoToMenu = "Multiplayer";
+		Application.LoadLevel("MainMenu");
 	}
 
 	private void OnDisable()
@@ -195,6 +209,7 @@ public class GUtility : Singleton<GUtility>
 		PluginManager.InAppSucessEvent -= InAppSucessEListner;
 		ZENVINIAHandler.DisableTouchesInGame -= DisableTouchesEListner;
 		ZENVINIAHandler.EnableTouchesInGame -= EnableTouchesEListner;
+		ZENVINIAHandler.RewardEvent -= AddInCoin;
 	}
 
 	private void InAppSucessEListner(string inAppID)
@@ -356,6 +371,13 @@ public class GUtility : Singleton<GUtility>
 		SetMode(index);
 		GameEngine.CurrentLayer = "Wait";
 		Application.LoadLevel("GamePlay");
+	}
+
+	// "GoToHome": Home on the game-over screen or in the game; the board was saved after the last move.
+	public void GoToHome(ButtonEventArgs args)
+	{
+		GameEngine.CurrentLayer = "Wait";
+		Application.LoadLevel("MainMenu");
 	}
 
 	public void OnScreenChange(string screenName, string status)

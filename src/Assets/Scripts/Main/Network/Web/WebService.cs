@@ -481,7 +481,7 @@ public class WebService : Singleton<WebService> {
 			Singleton<GUtility>.Me.PProgress.Modes[3].MatchWon     = 	Singleton<GUtility>.Me.PProgress.Modes[3].MatchWon < wins 				? wins : Singleton<GUtility>.Me.PProgress.Modes[3].MatchWon;
 			Singleton<GUtility>.Me.PProgress.Modes[3].MatchLost    =	Singleton<GUtility>.Me.PProgress.Modes[3].MatchLost < loses 			? loses : Singleton<GUtility>.Me.PProgress.Modes[3].MatchLost;
 			Singleton<GUtility>.Me.PProgress.MultiplayerPoints 	   =	Singleton<GUtility>.Me.PProgress.MultiplayerPoints < points		 		? points : Singleton<GUtility>.Me.PProgress.MultiplayerPoints;
-		} else if(!Singleton<GUtility>.Me.PProgress.MyFBInfo.ID.Equals(id)) {
+		} else if(!string.IsNullOrEmpty(id) && !Singleton<GUtility>.Me.PProgress.MyFBInfo.ID.Equals(id)) {
 			MyDebug.Log("Replace stat for old user to new user");
 			Singleton<GUtility>.Me.PProgress.Modes[3].MatchWon     = wins;
 			Singleton<GUtility>.Me.PProgress.Modes[3].MatchLost    = loses;

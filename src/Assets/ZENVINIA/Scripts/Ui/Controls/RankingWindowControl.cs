@@ -213,7 +213,7 @@ namespace ZENVINIA
 			if (userRanking != null)
 				PlayerProfile.positionInRanking = userRanking.realRank;
 
-			PlayerProfile.currentFriendsHighscores = new List<Ranking>(rankingsArray);
+			PlayerProfile.currentFriendsHighscores = new List<Ranking>(rankingsArray ?? new Ranking[0]);
 
 			foreach (var rankling in PlayerProfile.currentFriendsHighscores)
 			{

@@ -1,0 +1,239 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using ExitGames.Client.Photon;
+using GameServer;
+using IxlaVel.Gaming.Engine;
+using UnityEngine;
+using UnityEngine.Headless;
+using Xunit;
+
+// Multiplayer through the program: the other player is a raw relay client speaking the game's events.
+public class MultiplayerTests : System.IDisposable
+{
+    readonly Relay relay = TestServers.StartRelay();
+    readonly HttpServer http = new HttpServer(0);
+    readonly RelayClient peer = new RelayClient();
+    readonly List<KeyValuePair<GameEvents, Hashtable>> got = new List<KeyValuePair<GameEvents, Hashtable>>();
+
+    public MultiplayerTests()
+    {
+        http.Start();
+        peer.EventReceived += (code, data) => { lock (got) got.Add(new KeyValuePair<GameEvents, Hashtable>((GameEvents)code, data)); };
+    }
+
+    public void Dispose()
+    {
+        if (Board != null) // Player.Reset sends no OnDestroy: the board's static tap listener would outlive the test
+        {
+            Object.Destroy(Board);
+            Player.Step(0.05f);
+        }
+        peer.Disconnect();
+        relay.Stop();
+        http.Stop();
+    }
+
+    static GUtility G { get { return Singleton<GUtility>.Me; } }
+    static BoardBehaviour Board { get { return Singleton<BoardBehaviour>.Me; } }
+
+    // The program on a data folder holding these coins (tutorial done), on the multiplayer screen.
+    void Start(int coins)
+    {
+        string data = Play.NewData();
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "PlayerProgress.json"), "{\"Coins\":" + coins + ",\"IsTutorial\":false}");
+        Player.Reset();
+        Player.DataPath = data;
+        TestServers.UsePorts(relay.Port, http.Port);
+        Scenes.Start();
+        Player.Run(3);
+        Play.Click("Multiplayer", 2);
+    }
+
+    // The program bets 100 and "Bob" joins its room: the game starts, the program's turn first.
+    void Match()
+    {
+        Start(500);
+        Play.Click("Random", 2);
+        Play.Click("Bet100", 0);
+        Assert.True(TestServers.RunUntil(() => G.PlayerState == PlayerStates.InRoomAs1st));
+        peer.Connected += () => peer.JoinRandom(100);
+        peer.Connect("127.0.0.1", relay.Port);
+        Assert.True(TestServers.RunUntil(() => Got(GameEvents.AnotherPlayerID) != null));
+        Send(GameEvents.AnotherPlayerID, "id", "Bob", "name", "Bob", "photourl", "");
+        Assert.True(TestServers.RunUntil(() => Play.Text("Find/NameOpponent") == "Bob"));
+        Assert.True(TestServers.RunUntil(() => Application.loadedLevelName == "GamePlay"));
+        Assert.True(TestServers.RunUntil(Started, 20));
+    }
+
+    // The second player asks the first to start every 3 s, once the first's board is up, until the first
+    // answers StartGame; then the first plays.
+    int asked;
+    bool Started()
+    {
+        if (Got(GameEvents.StartGame) == null && Object.FindObjectsOfType<TileBehaviour>().Length > 0 && asked++ % 60 == 0)
+            Send(GameEvents.StartGame);
+        return MyTurn();
+    }
+
+    static bool MyTurn()
+    {
+        return Board.IsTurn && Play.Text("TurnMine/TimerText") != "";
+    }
+
+    void Send(GameEvents code, params string[] pairs)
+    {
+        var data = new Hashtable { { "sender", "Bob" } };
+        for (int i = 0; i < pairs.Length; i += 2)
+            data[pairs[i]] = pairs[i + 1];
+        peer.Send((byte)code, data);
+    }
+
+    Hashtable Got(GameEvents code)
+    {
+        lock (got)
+            return got.FindLast(e => e.Key == code).Value;
+    }
+
+    // Taps one of the board's tiles, then a free cell (the board takes a second tap 0.1 s after the first).
+    static void Move()
+    {
+        TileBehaviour from = null, to = null;
+        Assert.True(TestServers.RunUntil(() =>
+        {
+            foreach (var t in Object.FindObjectsOfType<TileBehaviour>())
+                if (t.Tile != null && t.Tile.Status == Model.TileStatus.Free) to = t;
+                else if (t.Tile != null) from = t;
+            return from != null && to != null;
+        }));
+        Player.Click(from.gameObject);
+        Thread.Sleep(150);
+        Player.Click(to.gameObject);
+        Player.Run(2);
+    }
+
+    [Fact]
+    public void ARandomMatchStartsAMultiplayerGameWithBothBetsPaid()
+    {
+        Match();
+        Assert.True(G.CurEMode.IsMultiplyer);
+        Assert.Equal(400, G.PProgress.Coins);
+        Assert.Equal("Bob", Singleton<PhotonClient>.Me.APlayerName);
+        Assert.Equal("Bob", Play.Text("MPMenu/NameUser2nd"));
+        Assert.NotNull(Got(GameEvents.StartGame));
+    }
+
+    [Fact]
+    public void AMoveIsSentToTheOtherAndTheTurnPassesWhenTheTimeRunsOut()
+    {
+        Match();
+        Move();
+        Assert.True(TestServers.RunUntil(() => got.FindAll(e => e.Key == GameEvents.ClickOnTile).Count == 2));
+        Assert.True(TestServers.RunUntil(() => Got(GameEvents.TurnChange) != null && !Board.IsTurn, 20));
+        Assert.Equal("true", Got(GameEvents.TurnChange)["turn"]);
+        Send(GameEvents.TurnChange, "ack", "0");
+        Assert.True(TestServers.RunUntil(() => Play.Text("TurnUser2nd/TimerText") != ""));
+    }
+
+    [Fact]
+    public void AtGameOverTheWinnerGetsTwiceTheBet()
+    {
+        Match();
+        Board.MyScore = 30;
+        Send(GameEvents.GameOver, "reason", "1");
+        Assert.True(TestServers.RunUntil(() => G.PProgress.Coins == 600, 10));
+        Assert.Equal("You win!", Play.Text("Status/Text"));
+        Assert.Equal(1, G.PProgress.MPWins);
+        Assert.Equal(30, G.PProgress.MultiplayerPoints);
+    }
+
+    [Fact]
+    public void AnAcceptedRematchChargesTheBetAgainAndStartsANewGame()
+    {
+        Match();
+        Send(GameEvents.GameOver, "reason", "1");
+        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "Game Over", 10));
+        Send(GameEvents.ReMatch, "ask", "");
+        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "MPReplayRequest"));
+        Play.Click("RematchAsked/Accept", 0);
+        Assert.True(TestServers.RunUntil(() => Got(GameEvents.ReMatch) != null));
+        Assert.Equal("yes", Got(GameEvents.ReMatch)["response"]);
+        var old = Board;
+        lock (got) got.Clear();
+        Assert.True(TestServers.RunUntil(() => G.PProgress.Coins == 300 && Board != old && Board != null, 20));
+        Assert.True(TestServers.RunUntil(Started, 20));
+    }
+
+    [Fact]
+    public void WhenTheOtherLeavesTheGameIsWon()
+    {
+        Match();
+        Send(GameEvents.GameOver, "reason", "2");
+        peer.Disconnect();
+        Assert.True(TestServers.RunUntil(() => G.PProgress.Coins == 600, 10));
+        Assert.Equal("Your opponent left the game.", Play.Text("Status/Reason"));
+        Assert.Equal(1, G.PProgress.MPWins);
+    }
+
+    [Fact]
+    public void WithNoOpponentABotGameStartsAndTheBotPlays()
+    {
+        Start(500);
+        Play.Click("Random", 2);
+        Play.Click("Bet50", 0);
+        Assert.True(TestServers.RunUntil(() => Application.loadedLevelName == "GamePlay" && MyTurn(), 30));
+        Assert.True(G.IsBotPlay);
+        Assert.Equal(450, G.PProgress.Coins);
+        Assert.True(TestServers.RunUntil(() => Board.IsBotTurn, 30));
+        Assert.True(TestServers.RunUntil(MyTurn, 30));
+    }
+
+    [Fact]
+    public void ABetAboveTheCoinsOffersTheStore()
+    {
+        Start(60);
+        Play.Click("Random", 2);
+        Play.Click("Bet100");
+        Assert.Equal("You do not have enough coins.", Play.Text("Popup/Message"));
+        Play.Click("Popup/Yes");
+        Assert.Equal("Store", GameEngine.CurrentLayer);
+        Play.Click("Store/Close", 2);
+        Assert.Equal("BetScreen", GameEngine.CurrentLayer);
+    }
+
+    [Fact]
+    public void ACancelledSearchGoesBackToTheMultiplayerScreen()
+    {
+        Start(500);
+        Play.Click("Random", 2);
+        Play.Click("Bet100", 3);
+        Assert.Equal("RandomMatch", GameEngine.CurrentLayer);
+        Play.Click("Find/Cancel", 2);
+        Assert.Equal("Multiplayer", GameEngine.CurrentLayer);
+        Assert.Equal(500, G.PProgress.Coins);
+        Assert.Equal(PlayerStates.Disconnected, Singleton<PhotonClient>.Me.Manager.State);
+    }
+
+    [Fact]
+    public void EventsFromAStrangerOrTheWrongSenderAreDropped()
+    {
+        Match();
+        var before = Play.Text("MPMenu/ScoreUser2nd");
+        peer.Send((byte)GameEvents.GameOver, new Hashtable { { "reason", "1" } });
+        peer.Send((byte)GameEvents.GameOver, new Hashtable { { "sender", "Eve" }, { "reason", "2" } });
+        peer.Send((byte)GameEvents.GameOver, new Hashtable { { "sender", G.PProgress.MyFBInfo.ID }, { "reason", "2" } });
+        Player.Run(2);
+        Assert.Equal(GamePlayState.Gameplay, G.GameStatus);
+        Assert.Equal(before, Play.Text("MPMenu/ScoreUser2nd"));
+    }
+
+    [Fact]
+    public void WhenTheOthersConnectionDropsTheGameIsWon()
+    {
+        Match();
+        peer.Disconnect();
+        Assert.True(TestServers.RunUntil(() => G.PProgress.Coins == 600, 10));
+        Assert.Equal("You win!", Play.Text("Status/Text"));
+    }
+}
