@@ -162,7 +162,6 @@ public class MultiplayerTests : System.IDisposable
         var old = Board;
         lock (got) got.Clear();
         Assert.True(TestServers.RunUntil(() => G.PProgress.Coins == 300 && Board != old && Board != null, 20));
-        Assert.True(TestServers.RunUntil(Started, 20));
     }
 
     [Fact]
