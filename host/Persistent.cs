@@ -24,11 +24,14 @@ public static class Persistent
         g.CustOKButton = Btn(g.CustPopup, "OK", "CustPopupClicked", "Custom Popup", "OK");
         g.CustYesButton = Btn(g.CustPopup, "Yes", "CustPopupClicked", "Custom Popup", "Yes");
         g.CustNoButton = Btn(g.CustPopup, "No", "CustPopupClicked", "Custom Popup", "No");
+        foreach (var button in new[] { g.CustOKButton, g.CustYesButton, g.CustNoButton })
+            Label(button.gameObject, button.Data);
         g.CustPopup.SetActive(false);
 
         g.MMesPopup = Obj("FriendMessage", root);
         g.MMesTT = Translated("Text", g.MMesPopup);
         g.MMesCloseButton = Btn(g.MMesPopup, "CloseMessage", "HideMMes", "MMes");
+        Label(g.MMesCloseButton.gameObject, "close");
         g.MMesPopup.SetActive(false);
 
         g.LoadingIcon = Obj("Loading", root);
