@@ -152,6 +152,8 @@ public class MultiplayerTests : System.IDisposable
     public void AnAcceptedRematchChargesTheBetAgainAndStartsANewGame()
     {
         Match();
+        Board.MyScore = 0; // a lost game (spawned tiles may have merged for the program): no payout
+        Board.OpScore = 30;
         Send(GameEvents.GameOver, "reason", "1");
         Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "Game Over", 10));
         Send(GameEvents.ReMatch, "ask", "");
