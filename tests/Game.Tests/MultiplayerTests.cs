@@ -149,6 +149,23 @@ public class MultiplayerTests : System.IDisposable
     }
 
     [Fact]
+    public void AnAcceptedRematchChargesTheBetAgainAndStartsANewGame()
+    {
+        Match();
+        Board.MyScore = 0; // a lost game (spawned tiles may have merged for the program): no payout
+        Board.OpScore = 30;
+        Send(GameEvents.GameOver, "reason", "1");
+        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "Game Over", 10));
+        Send(GameEvents.ReMatch, "ask", "");
+        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "MPReplayRequest"));
+        var old = Board; // the new scene may come before the answer reaches the other
+        Play.Click("RematchAsked/Accept", 0);
+        Assert.True(TestServers.RunUntil(() => Got(GameEvents.ReMatch) != null));
+        Assert.Equal("yes", Got(GameEvents.ReMatch)["response"]);
+        Assert.True(TestServers.RunUntil(() => G.PProgress.Coins == 300 && Board != old && Board != null, 20));
+    }
+
+    [Fact]
     public void WhenTheOtherLeavesTheGameIsWon()
     {
         Match();
