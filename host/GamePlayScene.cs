@@ -151,6 +151,7 @@ public static class GamePlayScene
         Label(Btn(over, "Home", "GoToHome", "Game Over").gameObject, "home");
         Label(Btn(over, "Store", "OpenStore", "Game Over").gameObject, "store");
         menu.ShareScoreTT = Label(Btn(over, "Share", "ShareScoreButton", "Game Over").gameObject, "share");
+        Label(Btn(over, "Like", "CheckFBPage", "Game Over").gameObject, "like");
 
         // the multiplayer result, hidden in single-player
         var mp = menu.GRMultiplayer = Obj("Multiplayer", over);

@@ -27,12 +27,12 @@ public static class MainMenuScene
         main.SoundBtn = Btn(menu, "Sound", "Sound", "MainMenu");
         main.SoundBtn.NormalState = Icon(main.SoundBtn.gameObject, "On", "(sound on)");
         main.SoundBtn.SelectedState = Icon(main.SoundBtn.gameObject, "Off", "(sound off)");
-        main.FBLikeGroup = Obj("Like", menu);
+        main.FBLikeGroup = Label(Btn(menu, "Like", "CheckFBPage", "MainMenu").gameObject, "like").gameObject;
         main.FBRewardGroup = Obj("Reward", main.FBLikeGroup);
         main.FBLikeReward = Add<TextMesh>("Amount", main.FBRewardGroup);
-        main.TwitterRewardGroup = Obj("FollowReward", menu);
+        main.TwitterRewardGroup = Label(Btn(menu, "FollowReward", "CheckTwitterPage", "MainMenu").gameObject, "follow").gameObject;
         main.TwitterReward = Add<TextMesh>("Amount", main.TwitterRewardGroup);
-        main.TwitterRewardGroup1 = Obj("FollowReward1", menu);
+        main.TwitterRewardGroup1 = Label(Btn(menu, "FollowReward1", "CheckTwitterPage", "MainMenu").gameObject, "follow").gameObject;
         main.TwitterReward1 = Add<TextMesh>("Amount", main.TwitterRewardGroup1);
         main.CoinGroup = Obj("Coins", menu);
         main.MainMenuCoins = Add<TextMesh>("Count", main.CoinGroup);
@@ -43,7 +43,7 @@ public static class MainMenuScene
         Label(Btn(set, "Close", "CloseSettingMenu", "Settings").gameObject, "close");
         Label(Btn(set, "Language", "ShowLangMenu", "Settings").gameObject, "language");
         settings.FBLogoutTex = Label(Btn(set, "Facebook", "FBChange", "Settings").gameObject, "LogIn");
-        settings.RemoveAdsButton = Btn(set, "RemoveAds", "", "Settings");
+        settings.RemoveAdsButton = Btn(set, "RemoveAds", "BuyPack", "Settings");
         Label(settings.RemoveAdsButton.gameObject, "removeAds");
         settings.reedemButton = Label(Btn(set, "Redeem", "Reedem", "Settings").gameObject, "redeem").gameObject;
         settings.SettingCoins = Add<TextMesh>("Coins", set);
@@ -57,6 +57,7 @@ public static class MainMenuScene
         Label(Btn(lang.LangMenuParentObj, "Close", "CloseLangMenu", "Localization").gameObject, "close");
 
         var store = root.AddComponent<StoreMenu>();
+        settings.RemoveAdsButton.Data = store.RemoveAdsID;
         StoreObjects(store, root);
 
         MultiplayerScene.Build(root);
@@ -85,6 +86,8 @@ public static class MainMenuScene
         var parent = store.StoreMenuParentObj;
         Label(Btn(parent, "Close", "CloseStore", "Store").gameObject, "close");
         store.StoreCoins = Add<TextMesh>("Coins", parent);
+        store.RemoveAdsButton = Btn(parent, "RemoveAds", "BuyPack", "Store", store.RemoveAdsID);
+        Label(store.RemoveAdsButton.gameObject, "removeAds");
         var prices = new TextTranslator[5];
         string[] names = { "Mini", "Small", "Medium", "Big", "Huge" };
         for (int i = 0; i < 5; i++)

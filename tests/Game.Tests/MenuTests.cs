@@ -78,4 +78,47 @@ public class MenuTests
         Assert.Equal("Log in", Play.Text("Settings/Facebook"));
         Assert.StartsWith("G_", Singleton<GUtility>.Me.PProgress.MyFBInfo.ID);
     }
+
+    [Fact]
+    public void TheFacebookPageRewardIsGrantedOnceAndItsOfferHides()
+    {
+        Play.Start(data);
+        Assert.Equal("+50", Play.Text("Like/Reward/Amount"));
+        Play.Click("Like");
+        Play.Click("Like");
+        Assert.Equal(50, Singleton<GUtility>.Me.PProgress.Coins);
+        Assert.False(Player.Find("Like/Reward").activeInHierarchy);
+        Play.Start(data);
+        Assert.False(Player.Find("Like/Reward").activeInHierarchy);
+    }
+
+    [Fact]
+    public void TheTwitterFollowRewardIsGrantedAndBothFollowOffersHide()
+    {
+        Play.Start(data);
+        Play.Click("FollowReward1");
+        Assert.Equal(50, Singleton<GUtility>.Me.PProgress.Coins);
+        Assert.True(Singleton<GUtility>.Me.PProgress.IsAppFollowedOnTwitter);
+        Assert.DoesNotContain("FollowReward", Player.Screen());
+    }
+
+    [Fact]
+    public void RemoveAdsIsSetOnlyByAPaidPurchase()
+    {
+        Play.Start(data);
+        Play.Click("Settings");
+        Play.Click("Settings/RemoveAds");
+        Assert.False(Singleton<GUtility>.Me.PProgress.IsRemoveAds);
+        Billing.Store.PurchaseSucceeds = true;
+        try
+        {
+            Play.Click("Settings/RemoveAds");
+        }
+        finally
+        {
+            Billing.Store.PurchaseSucceeds = false;
+        }
+        Play.Start(data);
+        Assert.True(Singleton<GUtility>.Me.PProgress.IsRemoveAds);
+    }
 }

@@ -13,17 +13,6 @@ public class PlayerTests
         Player.Reset();
     }
 
-    [Fact]
-    public void HostSceneTurnsTheSpinner()
-    {
-        Scenes.Start();
-        IxlaVel.Gaming.Engine.Singleton<GUtility>.Me.ShowProgessDialog("", "");
-        var spinner = Player.Find("Loading");
-        float before = spinner.transform.eulerAngles.z;
-        Player.Run(0.5f);
-        Assert.NotEqual(before, spinner.transform.eulerAngles.z, 1);
-    }
-
     class Waiter : MonoBehaviour
     {
         public List<string> Log = new List<string>();

@@ -92,11 +92,23 @@ public class WebServiceTests : System.IDisposable
     {
         StartAsAnn();
         Play.Click("Multiplayer");
-        Play.Click("Friends");
+        // the spinner shows, and turns, in the frames while the list loads
+        var spinner = Player.Find("Loading");
+        float angle = spinner.transform.eulerAngles.z;
+        bool shown = false;
+        Player.Click(Player.Find("Friends"));
+        for (int frame = 0; frame < 60; frame++)
+        {
+            Player.Step(1f / 30f);
+            shown |= spinner.activeSelf;
+        }
+        Assert.True(shown);
+        Assert.NotEqual(angle, spinner.transform.eulerAngles.z);
+        Assert.False(spinner.activeSelf);
         Assert.Equal("noFriendsPlaying", Player.Find("MP/Friends/Message/Text").GetComponent<GarviZoTranslator.TextTranslator>().key);
         Friend("2002", "Bob");
         Play.Click("MP/Friends/Back");
-        Play.Click("Friends");
+        Play.Click("Friends", 2);
         Assert.Equal("Bob", Play.Text("Friend(Clone)/Name"));
     }
 
@@ -118,7 +130,7 @@ public class WebServiceTests : System.IDisposable
         Friend("2002", "Bob");
         StartAsAnn(2);
         Play.Click("Multiplayer");
-        Play.Click("Friends");
+        Play.Click("Friends", 2);
         Play.Click("Friend(Clone)/Challenge", 3);
         Play.Click("Bet50");
         Assert.Contains("\"coin\":50", Ask("method", "RetriveChallenge", "fbid", "2002"));
@@ -173,7 +185,7 @@ public class WebServiceTests : System.IDisposable
         Ask("method", "Challenge", "fbid", "3003", "opponentfbid", "2002", "coin", "0");
         StartAsAnn(3);
         Play.Click("Multiplayer");
-        Play.Click("Friends");
+        Play.Click("Friends", 2);
         Play.Click("Friend(Clone)/Challenge", 3);
         Play.Click("Bet50");
         Assert.Equal("friendHasOlder", Singleton<GUtility>.Me.MMesTT.key);

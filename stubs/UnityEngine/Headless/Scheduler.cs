@@ -59,7 +59,7 @@ namespace UnityEngine.Headless
             object w = c.wait;
             if (w is WaitForEndOfFrame) return false;
             if (w is Coroutine other) return other.done;
-            if (w is WaitForSeconds) return Time.time >= c.waitUntil;
+            if (w is WaitForSeconds) return Time.time >= c.waitUntil && Time.frameCount > c.waitFrame;   // a zero wait too resumes next frame
             if (w is CustomYieldInstruction cy) { bool keep = true; try { keep = cy.keepWaiting; } catch (Exception e) { Debug.LogException(e); keep = false; } return !keep; }
             if (w is AsyncOperation op) return op.isDone;
             return Time.frameCount > c.waitFrame;

@@ -176,6 +176,8 @@ public class GUtility : Singleton<GUtility>
 		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "CustPopupClicked");
 		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "HideMMes");
 		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "GoToHome");
+		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "CheckFBPage");
+		SingletonAuto<NotificationCentre>.Me.AddObserver(this, "CheckTwitterPage");
 
 		LoadModeSettings();
 		LoadPProgress();
@@ -796,6 +798,38 @@ public class GUtility : Singleton<GUtility>
 	public void AskForReview(ButtonEventArgs args)
 	{
 		PluginManager.AskForReview();
+	}
+
+	#endregion
+
+	#region Pages
+
+	// The main menu's Like offer and the game over's button open the game's Facebook page, the Follow offers its
+	// Twitter page; the first visit of each earns the page's reward once.
+	private void CheckFBPage(ButtonEventArgs args)
+	{
+		VisitPage("FACEBOOK_PAGE", "GAME_REWARD_FACEBOOK", ref PProgress.IsAppLikedOnFacebook, "SetFBBribe");
+	}
+
+	private void CheckTwitterPage(ButtonEventArgs args)
+	{
+		VisitPage("TWITTER_PAGE", "GAME_REWARD_TWITTER", ref PProgress.IsAppFollowedOnTwitter, "SetTwitterBribe");
+	}
+
+	private void VisitPage(string page, string rewardKey, ref bool isRewarded, string offerNotification)
+	{
+		if (!ShowInternetConnection()) return;
+
+		PluginManager.LogEvent("click_" + page.ToLower());
+		if (!PluginManager.OpenPage(page)) return;
+
+		int amt = 0;
+		int.TryParse(GetAidemRemoteParameter(rewardKey), out amt);
+		if (PluginManager.IsInReview() || amt <= 0 || isRewarded) return;
+
+		isRewarded = true;
+		AddInCoin(amt);
+		SingletonAuto<NotificationCentre>.Me.PostNotification(new Notification(this, offerNotification));
 	}
 
 	#endregion

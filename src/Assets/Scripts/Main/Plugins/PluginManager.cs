@@ -225,10 +225,10 @@ public static class PluginManager
         Device.DeviceServices.NotAvailable("Facebook app invites");
     }
 
-    public static bool OpenFacebookPage()
+    // Opens the game's page named by a local parameter (FACEBOOK_PAGE, TWITTER_PAGE); true when it opened
+    public static bool OpenPage(string pageKey)
     {
-        Device.DeviceServices.NotAvailable("Facebook page");
-        return false;
+        return Device.DeviceServices.OpenPage(GetLocalParameter(pageKey));
     }
 
     #endregion

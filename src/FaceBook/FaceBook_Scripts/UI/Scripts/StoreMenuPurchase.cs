@@ -2,12 +2,14 @@ using System;
 using UnityEngine;
 using IxlaVel.Gaming.Engine;
 
-// The purchase half of the store: the coin pack buttons buy through the app store.
+// The purchase half of the store: the coin pack buttons and the Remove Ads buttons (the store's and the
+// settings') buy through the app store.
 public partial class StoreMenu
 {
     // The packs in the order of their price labels (mini, small, medium, big, huge) and the coins each gives
     public string[] InappPackIDs = { "cellconnect.coins.mini", "cellconnect.coins.small", "cellconnect.coins.medium", "cellconnect.coins.big", "cellconnect.coins.huge" };
     public int[] InappPackCoins = { 500, 1200, 2600, 5500, 12000 };
+    public string RemoveAdsID = "cellconnect.removeads";
 
     void OnEnable()
     {
@@ -22,11 +24,11 @@ public partial class StoreMenu
         PluginManager.InAppFailEvent -= InAppFailEListner;
     }
 
-    // A pack button: args.Data is the pack's in-app id
+    // A pack button or a Remove Ads button: args.Data is the in-app id
     void BuyPack(ButtonEventArgs args)
     {
         if (!Singleton<GUtility>.Me.ShowInternetConnection()) return;
-        if (Array.IndexOf(InappPackIDs, args.Data) < 0)
+        if (Array.IndexOf(InappPackIDs, args.Data) < 0 && args.Data != RemoveAdsID)
         {
             MyDebug.LogWarning("StoreMenu::BuyPack => unknown pack " + args.Data);
             return;
@@ -38,6 +40,13 @@ public partial class StoreMenu
     // GUtility raises its InAppSucessEvent for the same purchase; its listeners look at the coins later
     void InAppSucessEListner(string inAppID)
     {
+        if (inAppID == RemoveAdsID)
+        {
+            Singleton<GUtility>.Me.PProgress.IsRemoveAds = true;
+            Singleton<GUtility>.Me.SavePProgres();
+            NotificationCentre.Me.PostNotification(new Notification(this, "AdsChange"));
+            return;
+        }
         int pack = Array.IndexOf(InappPackIDs, inAppID);
         if (pack < 0) return;
 
