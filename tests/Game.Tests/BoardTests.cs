@@ -241,6 +241,21 @@ public class BoardTests
     }
 
     [Fact]
+    public void Undo_DeclinedMidGameGoesBackToTheBoard()
+    {
+        StartClassic();
+        G.PProgress.Coins = 100;
+        SetBoard((x, y) => x == 0 && y == 0 ? 2 : 0);
+        Move(0, 0, 5, 4);
+        Click("Menu/Undo");
+        Player.Run(1);
+        Click("UndoMenu/No");
+        Player.Run(1);
+        Assert.False(Player.Find("PowerUps/Screen").activeInHierarchy);
+        Assert.Equal("Game Play", GameEngine.CurrentLayer);
+    }
+
+    [Fact]
     public void RemoveTilesPower_CostsCoinsAndClearsTiles()
     {
         StartClassic();
@@ -255,6 +270,15 @@ public class BoardTests
         Player.Run(1);
         Assert.Equal(filled - G.CurEMode.PowerClear, Filled());
         Assert.Equal(60, G.PProgress.Coins);
+    }
+
+    [Fact]
+    public void RemoveTilesPower_WithTooFewTilesAsksForSevenAtTheFirstTap()
+    {
+        StartClassic();
+        SetBoard((x, y) => x == 0 && y < 3 ? 1 + y : 0);
+        Click("Menu/Power");
+        Assert.Equal("You need at least 7 tiles on the board to use this power.", Text("Popup/Message"));
     }
 
     [Fact]
@@ -312,6 +336,19 @@ public class BoardTests
         Player.DataPath = data;
         Scenes.Start();
         Assert.False(G.PProgress.IsTutorial);
+    }
+
+    [Fact]
+    public void Tutorial_IsAFirstTimePlayersGameWhicheverModeIsTapped()
+    {
+        Scenes.Start();
+        Player.Run(1);
+        Click("Extreme");
+        Player.Run(3);
+        System.Threading.Thread.Sleep(150);
+        Assert.Equal(GameModes.Classic, G.CurEMode.ModeName);
+        Tap(2, 3);
+        Assert.Equal("Now tap a free cell to move it there.", Text("Message/Text"));
     }
 
     // ---- the rules the board rests on ----

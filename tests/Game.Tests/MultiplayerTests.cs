@@ -166,6 +166,18 @@ public class MultiplayerTests : System.IDisposable
     }
 
     [Fact]
+    public void ADeclinedRematchTellsTheAsker()
+    {
+        Match();
+        Send(GameEvents.GameOver, "reason", "1");
+        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "Game Over", 10));
+        Play.Click("Rematch", 0);
+        Assert.True(TestServers.RunUntil(() => Got(GameEvents.ReMatch) != null));
+        Send(GameEvents.ReMatch, "response", "no");
+        Assert.True(TestServers.RunUntil(() => Player.Find("RematchGone").transform.localPosition.x == 0f));
+    }
+
+    [Fact]
     public void WhenTheOtherLeavesTheGameIsWon()
     {
         Match();
@@ -174,6 +186,22 @@ public class MultiplayerTests : System.IDisposable
         Assert.True(TestServers.RunUntil(() => G.PProgress.Coins == 600, 10));
         Assert.Equal("Your opponent left the game.", Play.Text("Status/Reason"));
         Assert.Equal(1, G.PProgress.MPWins);
+    }
+
+    [Fact]
+    public void BothGoingHomeAtGameOverLeaveTheMainMenuAsItIs()
+    {
+        Match();
+        Send(GameEvents.GameOver, "reason", "1");
+        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "Game Over", 10));
+        Play.Click("GameOver/Home", 0);
+        Player.Step(0.05f);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        peer.Disconnect();
+        Thread.Sleep(300); // the other's leave comes before the main menu's first frame
+        Player.Run(4);
+        Assert.Equal("MainMenu", GameEngine.CurrentLayer);
+        Assert.Equal("Bob", Singleton<PhotonClient>.Me.APlayerName); // no bot match was set up
     }
 
     [Fact]

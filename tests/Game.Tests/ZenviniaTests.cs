@@ -106,6 +106,8 @@ public class ZenviniaTests : IDisposable
     public void TheChallengeScreenShowsTheLeaderboardByTabWithTheResetCountdown()
     {
         Start("1001:Ann");
+        lock (http)
+            http.Web.Handle("/client.php", new Dictionary<string, string> { { "key", "YOUR_WEBSERVICE_KEY" }, { "method", "FacebookLogin" }, { "fbid", "bob" }, { "nickname", "Bob" } });
         LogIn();
         Report("bob", 300, country: "XX");
         Singleton<GUtility>.Me.ReportMPAMPWFHighScore(100);
@@ -116,7 +118,6 @@ public class ZenviniaTests : IDisposable
         Assert.StartsWith("Resets in", Text("Career/Header"));
         Click("Career/Country", () => !Shown("Career/Rankings/List/Row2"));
         Assert.Equal("Ann", Text("Career/Rankings/List/Row1/Name"));
-        As("1001", "SetPlayerData", () => RequestCreator.SetPlayerDataOnServer("Ann", new[] { "bob" }, null, null, null, null));
         Click("Career/Friends", () => Shown("Career/Rankings/List/Row2"));
         Assert.Equal("bob's nick", Text("Career/Rankings/List/Row1/Name"));
         Report("carl", 500);
@@ -128,18 +129,18 @@ public class ZenviniaTests : IDisposable
     }
 
     [Fact]
-    public void AGameOverReportsTheBestScoreAndAdditiveScoresAddUp()
+    public void AnExtremeBestGoesToItsCategoryAndAdditiveScoresAddUp()
     {
         Start();
-        Singleton<GUtility>.Me.ReportZENVINIAHighScore(150);
+        Report("bob", 200, "open");
+        Singleton<GUtility>.Me.ReportZENVINIAHighScore(150, "extreme");
         Singleton<GUtility>.Me.ReportMPAMPWFHighScore(20);
         Singleton<GUtility>.Me.ReportMPAMPWFHighScore(25);
         Player.Run(1);
-        ScreenControl.Instance.rankingWindowControl.Show();
-        Assert.True(TestServers.RunUntil(() => Shown("Ranking/List/Row1/Score")));
-        Assert.Equal("150", Text("Ranking/List/Row1/Score"));
         OpenChallenges();
         Assert.Equal("45", Text("Career/Rankings/List/Row1/Score"));
+        ZENVINIAHandler.ShowChallengeScreen("extreme");
+        Assert.True(TestServers.RunUntil(() => Text("Career/Rankings/List/Row1/Score") == "150"));
     }
 
     [Fact]
@@ -148,7 +149,8 @@ public class ZenviniaTests : IDisposable
         Start();
         Report("bob", 300);
         OpenChallenges();
-        Click("Career/Play", () => Application.loadedLevelName == "GamePlay");
+        Play.Click("Career/Play");
+        Click("ChooseAvatar/Play", () => Application.loadedLevelName == "GamePlay");
         Player.Run(0.5f);
         Singleton<GUtility>.Me.ReportZENVINIAHighScore(120);
         Assert.True(TestServers.RunUntil(() => Shown("Result/Winner")));
@@ -158,6 +160,7 @@ public class ZenviniaTests : IDisposable
         int retries = ZENVINIAStatistics.retries;
         Play.Click("Result/Retry");
         Assert.Equal(retries - 1, ZENVINIAStatistics.retries);
+        Click("ChooseAvatar/Play", () => Application.loadedLevelName == "GamePlay");
         TestServers.RunUntil(() => false, 1);
         Singleton<GUtility>.Me.ReportZENVINIAHighScore(400);
         Assert.True(TestServers.RunUntil(() => Shown("Result/Winner")));
@@ -170,7 +173,7 @@ public class ZenviniaTests : IDisposable
     public void TheRankingsWindowWaitsWithTheLoadingWindowAndShowsAnErrorReply()
     {
         Start();
-        Report("bob", 70, "open");
+        Report("bob", 70, "classic");
         ScreenControl.Instance.mainWindowControl.Show();
         Play.Click("Main/Rankings");
         Assert.True(TestServers.RunUntil(() => Shown("Ranking/List/Row1/Score")));

@@ -2863,7 +2863,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 			}
 			else
 			{
-				Singleton<ScreenPowerUps>.Me.ShowScreen();
+				Singleton<ScreenPowerUps>.Me.ShowScreenIfActivated();
 			}
 		}
 		

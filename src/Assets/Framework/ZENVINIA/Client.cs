@@ -61,6 +61,7 @@ namespace ZENVINIA
                 PlayerProfile.isLoggedInAsGuest = false;
                 isLoggedIn = true;
                 ZENVINIARequests.Log("logged in with Facebook as " + facebookId);
+                ZENVINIAManager.Instance.SetFacebookPlayerData();
             }, ZENVINIARequests.playerID, facebookId, PlayerProfile.myNickname));
         }
 

@@ -71,6 +71,8 @@ namespace ZENVINIA
 
 			Instance = this;
 			DontDestroyOnLoad(gameObject);
+			// the game's scores go to the categories its configuration lists, whichever start it uses
+			categoriesUsed = ConfigurationManager.GetCategories().Count > 0;
 
 			ZENVINIARequests.errorDelegate = OnRequestError;
 			MultiplayerState.isZENVINIAInitialized = false;
@@ -117,14 +119,23 @@ namespace ZENVINIA
 		{
 			if (PluginManager.IsFacebookLoggedIn())
 			{
-				Client.Instance.requestQueue.Add(ZENVINIARequests.SetPlayerData(null, Singleton<GUtility>.Me.PProgress.MyFBInfo.Name,
-					null, Singleton<GUtility>.Me.PProgress.MyFBInfo.Name));
+				SetFacebookPlayerData();
 				Initialized(false);
 			}
 			else
 			{
 				UseGuestId(() => Initialized(true));
 			}
+		}
+
+		/// <summary>
+		/// The Facebook player's name, and the friends that the game's web service knows for the Friends tab.
+		/// </summary>
+		public void SetFacebookPlayerData()
+		{
+			string name = Singleton<GUtility>.Me.PProgress.MyFBInfo.Name;
+			string[] friendsIds = Singleton<WebService>.Me.WBGetFriendList().ConvertAll(friend => friend.ID).ToArray();
+			Client.Instance.requestQueue.Add(ZENVINIARequests.SetPlayerData(null, name, friendsIds, name));
 		}
 
 		/// <summary>

@@ -49,8 +49,6 @@ public class PhotonClient : Singleton<PhotonClient>
 
     private void Update()
     {
-        Manager.Dispatch();
-
         // back in the menus after a match: leave its room, so the old opponent's leaving is not taken for a new one
         if (Application.loadedLevelName != lastLevelName)
         {
@@ -58,6 +56,8 @@ public class PhotonClient : Singleton<PhotonClient>
                 Manager.Disconnect();
             lastLevelName = Application.loadedLevelName;
         }
+
+        Manager.Dispatch();
 
         if (isFBWaiting && !StopFBCounter)
         {

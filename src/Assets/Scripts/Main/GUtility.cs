@@ -368,6 +368,11 @@ public class GUtility : Singleton<GUtility>
 	{
 		int index;
 		int.TryParse(args.Data, out index);
+		// a first-time player's single-player game is the tutorial, on Classic
+		if (PProgress.IsTutorial && index != (int)GameType.Multiplayer)
+		{
+			index = (int)GameModes.Classic;
+		}
 		MyDebug.Log("GUtility::StartGame => mode " + index);
 
 		SetMode(index);
@@ -404,6 +409,8 @@ public class GUtility : Singleton<GUtility>
 		}
 		IsCustPopupOn = true;
 
+		// active first: its labels translate themselves on their first activation
+		CustPopup.SetActive(true);
 		SetPopupText(CustTitleTT, title);
 		SetPopupText(CustMessageTT, msg);
 		SetPopupText(CustMessage2TT, msg2);
@@ -420,7 +427,6 @@ public class GUtility : Singleton<GUtility>
 		CustYesButton.gameObject.SetActive(style == MessageButtonStyle.YesNo);
 		CustNoButton.gameObject.SetActive(style == MessageButtonStyle.YesNo);
 
-		CustPopup.SetActive(true);
 		StartCoroutine(PunchInObjects(new List<GameObject> { CustPopup }, false));
 		GameEngine.CurrentLayer = CUST_POPUP_LAYER;
 	}

@@ -254,6 +254,7 @@ public partial class GameOverMenu : MonoBehaviour
         Singleton<GUtility>.Me.ScaleObjTo_1_1_1_forLang(PunchInOutObjects);
         SPEarnCoinGroup.transform.localScale = new Vector3(0, 0, 1);
         GameOverParentObj.SetActive(true);
+        isGameOverOnScreen = true;
       
         if (Singleton<GUtility>.Me.IsAidemMoreGameAvail())
             MoreGames.SetActive(true);

@@ -147,7 +147,7 @@ namespace ZENVINIA
 
 			ShowRankings();
 
-			if (rankingFilter == ChallengeRankingFilter.Friends && rankings.Count <= 1)
+			if (rankingFilter == ChallengeRankingFilter.Friends && !rankings.Exists(x => x.id != ZENVINIARequests.playerID))
 				careerWindowControl.ShowNoFriendsPopup();
 		}
 
