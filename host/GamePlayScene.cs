@@ -146,14 +146,13 @@ public static class GamePlayScene
         menu.EarnedCoinTT = Label(Obj("Label", menu.SPEarnCoinGroup), "coinsEarned");
         menu.EarnedCoinTM = Add<TextMesh>("Coins", menu.SPEarnCoinGroup);
         menu.Coins = Add<TextMesh>("Coins", over);
-        menu.RestartButton = Btn(over, "Replay", "ReplyGame", "Game Over");
-        Label(menu.RestartButton.gameObject, "replay");
+        menu.GRRegular = Label(Btn(over, "Replay", "ReplyGame", "Game Over").gameObject, "replay").gameObject;
         Label(Btn(over, "Home", "GoToHome", "Game Over").gameObject, "home");
         Label(Btn(over, "Store", "OpenStore", "Game Over").gameObject, "store");
         menu.ShareScoreTT = Label(Btn(over, "Share", "ShareScoreButton", "Game Over").gameObject, "share");
         Label(Btn(over, "Like", "CheckFBPage", "Game Over").gameObject, "like");
 
-        // the multiplayer result, hidden in single-player
+        // the multiplayer result (the single-player group is the Replay button)
         var mp = menu.GRMultiplayer = Obj("Multiplayer", over);
         menu.MWon = Add<TextMesh>("Won", mp);
         menu.MLost = Add<TextMesh>("Lost", mp);

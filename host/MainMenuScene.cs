@@ -7,6 +7,9 @@ using static SceneKit;
 
 public static class MainMenuScene
 {
+    // --zenvinia-demo: the ZENVINIA plugin's demo scripts, whose IMGUI buttons are clicked by their labels
+    public static bool ZenviniaDemo;
+
     public static void Build()
     {
         var root = Obj("MainMenu");
@@ -62,6 +65,12 @@ public static class MainMenuScene
 
         MultiplayerScene.Build(root);
         main.MenusParents = new List<GameObject> { set, lang.LangMenuParentObj, store.StoreMenuParentObj };
+        if (ZenviniaDemo)
+        {
+            Add<GUITestScript>("GUITest", root);
+            if (Object.FindObjectOfType<ZENVINIA.CategoryTestScript>() == null)
+                Add<ZENVINIA.CategoryTestScript>("CategoryTest");
+        }
         Open(root);
     }
 

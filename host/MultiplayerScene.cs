@@ -96,11 +96,8 @@ public static class MultiplayerScene
     // (asked, sent, not available), which slide in from x = 20. GamePlayScene.Build calls it before Open(root).
     public static void AddMultiplayerParts(GameObject root)
     {
-        bool isMP = IxlaVel.Gaming.Engine.Singleton<GUtility>.Me.CurEMode.IsMultiplyer;
         var menu = root.GetComponentInChildren<GameOverMenu>(true);
         var mp = menu.GRMultiplayer;
-        mp.SetActive(isMP);
-        menu.GameOverParentObj.transform.Find("Replay").gameObject.SetActive(!isMP);
         menu.GameResultTT = Label(menu.GameResult, "winner");
         menu.GameResultTM = menu.GameResult.GetComponent<TextMesh>();
         menu.MeNameScoreGrp = Obj("Me", mp);

@@ -1,5 +1,5 @@
 // The start: does the part of Unity's player that the scene files and the device did. It builds the scenes,
-// runs frames at the wall clock and reads typed commands: click NAME, wait SECONDS, show [NAME], quit.
+// runs frames at the wall clock and reads typed commands: click NAME, wait SECONDS, show [NAME], pause, resume, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -23,6 +23,7 @@ public static class Program
             else if (args[i] == "--fb-user")
                 Facebook.FacebookSignIn.User = args[++i];
         }
+        MainMenuScene.ZenviniaDemo = Array.IndexOf(args, "--zenvinia-demo") >= 0;
         Player.DataPath = Path.GetFullPath(data);
         Scenes.Start();
 
@@ -88,14 +89,18 @@ public static class Program
                 var clicked = Player.Find(arg);
                 if (clicked != null)
                     Player.Click(clicked);
-                else
+                else if (!Player.ClickGUI(arg))
                     Console.WriteLine("not found: " + arg);
+                return 0;
+            case "pause":
+            case "resume":
+                Player.Pause(verb == "pause");
                 return 0;
             case "quit":
                 Application.Quit();
                 return 0;
         }
-        Console.WriteLine("commands: click NAME | wait SECONDS | show [NAME] | quit");
+        Console.WriteLine("commands: click NAME | wait SECONDS | show [NAME] | pause | resume | quit");
         return 0;
     }
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Headless;
 using UnityEngine.UI;
 using ZENVINIA;
@@ -189,9 +188,8 @@ public static class ZenviniaObjects
     // A button of a window: clicking it calls the window's method, as the prefab's button did.
     static GameObject Press(GameObject parent, string name, Component target, string method, string label = null)
     {
-        var press = Add<ZenviniaButton>(name, parent);
-        press.target = target;
-        press.method = method;
+        var press = Add<Button>(name, parent);
+        press.onClick.AddPersistentListener(target, method);
         press.gameObject.AddComponent<Text>().text = label ?? name.ToUpper();
         return press.gameObject;
     }
@@ -249,18 +247,5 @@ public static class ZenviniaObjects
         row.activeUpperFrame = Txt(row.gameObject, "Owned", "(OWNED)").gameObject.AddComponent<Image>();
         row.gameObject.SetActive(false);
         return row;
-    }
-}
-
-// A button of the plugin's windows: a click calls the named method of its target, as the prefab's UI button's
-// persistent call did (a component reference, so that a copy of the prefab calls its own window).
-public class ZenviniaButton : MonoBehaviour, IPointerClickHandler
-{
-    public Component target;
-    public string method;
-
-    public void OnPointerClick(PointerEventData eventData)
-    {
-        target.GetType().GetMethod(method, Type.EmptyTypes).Invoke(target, null);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the game's web service (client.php): players, friends, statuses, challenges and rooms in memory.
-// Also the version file (/{Platform}.txt) and the Facebook pictures (/avatar/ID) that the sign-in stand-in hands out.
+// Also the version file (/{Platform}.txt), the Facebook pictures (/avatar/ID) that the sign-in stand-in hands out,
+// and the pushes it sends (a challenge to the challenged, a room to the challenger) at /push/TOKEN for the push stand-in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +35,7 @@ namespace GameServer
         readonly Dictionary<string, User> users = new Dictionary<string, User>();
         readonly List<Challenge> challenges = new List<Challenge>(); // A asks B
         readonly List<Challenge> rooms = new List<Challenge>();      // B opened RoomId for A (From = B, To = A)
+        readonly Dictionary<string, List<string>> pushes = new Dictionary<string, List<string>>(); // by device token
         readonly Random random = new Random();
         int nextId = 1;
 
@@ -45,6 +47,8 @@ namespace GameServer
         {
             if (path.StartsWith("/avatar/"))
                 return Picture;
+            if (path.StartsWith("/push/"))
+                return Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Take(path.Substring(6))));
             if (path.EndsWith(".txt") && path.LastIndexOf('/') == 0)
                 return Encoding.UTF8.GetBytes(Version + "\n");
             if (path != "/client.php")
@@ -153,6 +157,7 @@ namespace GameServer
             if (Get(to).Status != "free")
                 return Results(new { message = "0" });
             challenges.Add(new Challenge { Id = nextId++, From = from, To = to, Coin = Number(form, "coin"), At = DateTime.UtcNow });
+            Push(to, "challenge");
             return Results(new { opponnentStatus = "free" });
         }
 
@@ -177,7 +182,27 @@ namespace GameServer
         {
             var room = new Challenge { Id = nextId++, From = Field(form, "fbid"), To = Field(form, "opponentfbid"), Coin = Number(form, "coin"), RoomId = Field(form, "roomid"), At = DateTime.UtcNow };
             rooms.Add(room);
+            Push(room.To, "room");
             return Results(new { roomchallengeid = room.Id });
+        }
+
+        // A push to the player's device, if it registered one
+        void Push(string id, string message)
+        {
+            string token = Get(id).DeviceToken;
+            if (string.IsNullOrEmpty(token))
+                return;
+            if (!pushes.ContainsKey(token))
+                pushes[token] = new List<string>();
+            pushes[token].Add(message);
+        }
+
+        List<string> Take(string token)
+        {
+            List<string> waiting;
+            if (!pushes.Remove(token, out waiting))
+                waiting = new List<string>();
+            return waiting;
         }
 
         object RetrieveRoom(string id)

@@ -1,6 +1,6 @@
 // Stand-in for the ZENVINIA challenge server (/api/...): players, highscores, rankings, battles and rewards in memory.
 // Every form carries AppID, PlayerID, Country, HashStamp and Auth = lower-case hex SHA-256 of AppID + PlayerID +
-// HashStamp + the app's AMPWFX code (learnt from the app's first request); a form whose Auth does not match is
+// HashStamp + the app's AMPWFX code (the server's own configuration, below); a form whose Auth does not match is
 // answered {"Error":{...}}. Ghosts (a round's additional data) are kept at /ghost/<id>.
 using System;
 using System.Collections.Generic;
@@ -45,7 +45,8 @@ namespace GameServer
             public string Other(string player) { return player == A ? B : A; }
         }
 
-        readonly Dictionary<string, string> apps = new Dictionary<string, string>();
+        // The apps' AMPWFX codes: the secret each app shares with the server, never sent
+        readonly Dictionary<string, string> apps = new Dictionary<string, string> { { "cell-connect", "CC-7f3a9d" } };
         readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
         readonly List<Score> scores = new List<Score>();
         readonly List<Elo> elos = new List<Elo>();
@@ -151,10 +152,8 @@ namespace GameServer
         bool Authentic(Dictionary<string, string> form)
         {
             string app = Get(form, "AppID") ?? "";
-            if (!apps.ContainsKey(app))
-                apps[app] = Get(form, "AMPWFX") ?? "";
             string stamp = Get(form, "HashStamp");
-            return stamp != null && Get(form, "Auth") == Sha256(app + (Get(form, "PlayerID") ?? "") + stamp + apps[app]);
+            return stamp != null && apps.ContainsKey(app) && Get(form, "Auth") == Sha256(app + (Get(form, "PlayerID") ?? "") + stamp + apps[app]);
         }
 
         Player Me(Dictionary<string, string> form, string id = null)

@@ -15,6 +15,17 @@ namespace Ads
         {
         }
 
+        // The game's screen (menu, store, game play), by which the networks time their ads
+        public static void SetGameState(string state)
+        {
+            UnityEngine.Debug.Log("Ads: game state " + state);
+        }
+
+        public static void CacheInterstitial()
+        {
+            UnityEngine.Debug.Log("Ads: no interstitial to cache");
+        }
+
         public static void ShowInterstitial(string variant)
         {
             UnityEngine.Debug.Log("Ads: no interstitial for " + variant);

@@ -1,5 +1,6 @@
-// Stand-in for the device's platform services (promo-code redeeming, store reviews, leaderboards,
-// Facebook app invites): none is available here; each call says so in the log. A web page "opens" in the log.
+// Stand-in for the device's platform services (promo-code redeeming, store reviews, leaderboards, Facebook app
+// invites, iCloud, ReplayKit, the share sheet): none is available here; each call says so in the log. A web page
+// "opens" in the log.
 namespace Device
 {
     public static class DeviceServices

@@ -169,7 +169,9 @@ namespace UnityEngine.Headless
                 Scheduler.ResumeAfterUpdate();
                 Scheduler.RunTimers();
                 ForEachActive("LateUpdate");
+                GUI.s_Drawn.Clear();
                 ForEachActive("OnGUI");
+                GUI.s_Clicked = null;
                 Scheduler.ResumeEndOfFrame();
                 foreach (var p in pendingDestroy.ToArray())
                     if (p.Value <= Time.time) { pendingDestroy.Remove(p); DestroyNow(p.Key); }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine.EventSystems;
@@ -70,13 +71,31 @@ namespace UnityEngine.Headless
             foreach (GameObject go in Engine.Objects.ToArray()) if (!go.m_Destroyed && !go.activeInHierarchy && !go.m_Transform.root.gameObject.m_IsPrefab) yield return go;
         }
 
-        // Exact path "Root/Child", then a path suffix, then a plain name; active objects first.
+        // Exact path "Root/Child", then a path suffix, then a plain name; active objects first. "NAME#2" is the second
+        // object that NAME finds (e.g. the rows of a list, all "Friend(Clone)"), "NAME#2/Child" a child of it.
         public static GameObject Find(string nameOrPath)
         {
-            foreach (GameObject go in Live()) if (Engine.PathOf(go) == nameOrPath) return go;
-            foreach (GameObject go in Live()) if (Engine.PathOf(go).EndsWith("/" + nameOrPath)) return go;
-            foreach (GameObject go in Live()) if (go.m_Name == nameOrPath) return go;
-            return null;
+            int hash = nameOrPath.IndexOf('#'), n;
+            string rest = hash > 0 ? nameOrPath.Substring(hash + 1) : "";
+            int slash = rest.IndexOf('/');
+            if (!int.TryParse(slash < 0 ? rest : rest.Substring(0, slash), out n)) return Matches(nameOrPath).FirstOrDefault();
+            GameObject go = Matches(nameOrPath.Substring(0, hash)).Distinct().Skip(n - 1).FirstOrDefault();
+            return slash < 0 || go == null ? go : go.transform.Find(rest.Substring(slash + 1))?.gameObject;
+        }
+
+        static IEnumerable<GameObject> Matches(string nameOrPath)
+        {
+            foreach (GameObject go in Live()) if (Engine.PathOf(go) == nameOrPath) yield return go;
+            foreach (GameObject go in Live()) if (Engine.PathOf(go).EndsWith("/" + nameOrPath)) yield return go;
+            foreach (GameObject go in Live()) if (go.m_Name == nameOrPath) yield return go;
+        }
+
+        // A click on the IMGUI button (GUI.Button) of this label drawn in the last frame: the next OnGUI pass answers it.
+        public static bool ClickGUI(string label)
+        {
+            if (!GUI.s_Drawn.Contains(label)) return false;
+            GUI.s_Clicked = label;
+            return true;
         }
 
         public static void Click(GameObject go)
@@ -114,6 +133,7 @@ namespace UnityEngine.Headless
             StringBuilder sb = new StringBuilder();
             if (StatusLine != null) { string s = null; Safe(() => s = StatusLine()); sb.Append(s).Append('\n'); }
             foreach (GameObject root in Engine.Roots()) Dump(root, sb);
+            foreach (string label in GUI.s_Drawn) sb.Append("GUI button: ").Append(label).Append('\n');
             return sb.ToString();
         }
 

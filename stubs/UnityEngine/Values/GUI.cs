@@ -1,4 +1,7 @@
-// Stand-in for Unity's immediate-mode GUI (headless player): stores what is set; nothing is drawn.
+// Stand-in for Unity's immediate-mode GUI (headless player): stores what is set; nothing is drawn. A button
+// keeps its label, and answers true in the pass after the player clicked that label.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public static class GUI
@@ -10,8 +13,11 @@ namespace UnityEngine
         public static int depth;
         public static bool changed;
 
-        // Nothing is drawn, so nothing is ever clicked.
-        public static bool Button(Rect position, string text) { return false; }
+        // The labels of the buttons drawn in the last OnGUI pass, and the one the player clicked (Headless.Player.ClickGUI).
+        internal static readonly List<string> s_Drawn = new List<string>();
+        internal static string s_Clicked;
+
+        public static bool Button(Rect position, string text) { s_Drawn.Add(text); return text == s_Clicked; }
         public static bool Button(Rect position, Texture image) { return false; }
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, Texture image) { }

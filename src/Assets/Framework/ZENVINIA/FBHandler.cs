@@ -6,11 +6,11 @@ namespace ZENVINIA
     public class FBHandler
     {
         /// <summary>
-        /// Invites a friend (or, without an id, any friends) to a battle. Facebook invites are not available: only logged.
+        /// Invites a friend (or, without an id, any friends) to a battle, through the game's Facebook invites.
         /// </summary>
         public void InviteOnFacebook(string opponentId = null)
         {
-            MyDebug.Log("ZENVINIA: Facebook invites are not available" + (opponentId == null ? string.Empty : " (invite of " + opponentId + ")"));
+            PluginManager.FacebookInvite();
         }
     }
 }

@@ -9,7 +9,7 @@ namespace ZENVINIA
 {
     /// <summary>
     /// Builds the form fields of every ZENVINIA request.
-    /// Every form holds "AppID", "PlayerID", "AMPWFX" and "Country" (the device's localization), the call's own fields
+    /// Every form holds "AppID", "PlayerID" and "Country" (the device's localization), the call's own fields
     /// (floats in invariant culture, bools as "true"/"false", arrays as JSON, null arguments left out),
     /// and "HashStamp" and "Auth" from AddHashStampAndAuth.
     /// </summary>
@@ -312,7 +312,6 @@ namespace ZENVINIA
             var form = new Dictionary<string, string>();
             Put(form, "AppID", ZENVINIARequests.appID);
             Put(form, "PlayerID", ZENVINIARequests.playerID);
-            Put(form, "AMPWFX", ZENVINIARequests.ampwfxCode);
             Put(form, "Country", PluginManager.GetDeviceLocalization());
             return form;
         }

@@ -312,7 +312,7 @@ namespace ZENVINIA
 
 		public void MultiShare()
 		{
-			MyDebug.Log("ZENVINIA: sharing is not available on this platform: " + ShareMessages.shareTitle + " - " + ShareMessages.shareScoreMessage);
+			Device.DeviceServices.NotAvailable("sharing (" + ShareMessages.shareTitle + " - " + ShareMessages.shareScoreMessage + ")");
 		}
 
 		#endregion

@@ -300,12 +300,12 @@ public class GUtility : Singleton<GUtility>
 
 	public void SetDataToiCould()
 	{
-		MyDebug.Log("GUtility::SetDataToiCould => iCloud is not available, progress stays on the device");
+		Device.DeviceServices.NotAvailable("iCloud");
 	}
 
 	public void SyncDataToiCloud()
 	{
-		MyDebug.Log("GUtility::SyncDataToiCloud => iCloud is not available, progress stays on the device");
+		Device.DeviceServices.NotAvailable("iCloud");
 	}
 
 	public void AddInCoin(int coins)
@@ -849,22 +849,22 @@ public class GUtility : Singleton<GUtility>
 
 	public void StartReplyKitRecording()
 	{
-		MyDebug.Log("GUtility::StartReplyKitRecording => ReplayKit is not available");
+		Device.DeviceServices.NotAvailable("ReplayKit");
 	}
 
 	public void StopReplyKitRecording()
 	{
-		MyDebug.Log("GUtility::StopReplyKitRecording => ReplayKit is not available");
+		Device.DeviceServices.NotAvailable("ReplayKit");
 	}
 
 	public void UpdateReplyKitTick()
 	{
-		MyDebug.Log("GUtility::UpdateReplyKitTick => ReplayKit is not available");
+		Device.DeviceServices.NotAvailable("ReplayKit");
 	}
 
 	public void UpdateReplyKitIndicator()
 	{
-		MyDebug.Log("GUtility::UpdateReplyKitIndicator => ReplayKit is not available, no recording");
+		Device.DeviceServices.NotAvailable("ReplayKit");
 	}
 
 	#endregion

@@ -71,7 +71,7 @@ public static class PluginManager
 
     public static void SetGameState(PMGameState state)
     {
-        MyDebug.Log("PluginManager::SetGameState => " + state);
+        Ads.AdNetwork.SetGameState(state.ToString());
     }
 
     #endregion
@@ -93,10 +93,10 @@ public static class PluginManager
         Ads.AdNetwork.ShowInterstitial(variant);
     }
 
-    // Interstitials are loaded ahead of showing; the network has none to load
+    // Interstitials are loaded ahead of showing
     public static void CacheInterstitial()
     {
-        MyDebug.Log("PluginManager::CacheInterstitial => no interstitial to cache");
+        Ads.AdNetwork.CacheInterstitial();
     }
 
     public static bool IsMoreGamesAvailable()

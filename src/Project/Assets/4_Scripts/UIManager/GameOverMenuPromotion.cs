@@ -1,9 +1,17 @@
 using UnityEngine;
+using IxlaVel.Gaming.Engine;
 
-// The promotion half of the game-over screen: the cross-promotion icons. Its Facebook page button posts
-// "CheckFBPage", which GUtility handles for every scene.
+// The added half of the game-over screen: the mode's group and the cross-promotion icons. Its Facebook page
+// button posts "CheckFBPage", which GUtility handles for every scene.
 public partial class GameOverMenu
 {
+    // The screen holds both groups: a single-player game shows the regular one (Replay), multiplayer its result and rematch
+    void OnEnable()
+    {
+        GRRegular.SetActive(!Singleton<GUtility>.Me.CurEMode.IsMultiplyer);
+        GRMultiplayer.SetActive(Singleton<GUtility>.Me.CurEMode.IsMultiplyer);
+    }
+
     // Hands each icon place to the ad network; a place it fills is hidden (UnregisterIcons shows them again)
     public void RegisterIcons()
     {

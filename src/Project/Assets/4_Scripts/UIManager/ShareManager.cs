@@ -1,7 +1,7 @@
 using UnityEngine;
 using GarviZoTranslator;
 
-// Shares a score through the platform's share sheet; where there is none the share is only logged.
+// Shares a score through the platform's share sheet.
 public class ShareManager : MonoBehaviour
 {
     public static ShareManager Instance;
@@ -14,6 +14,6 @@ public class ShareManager : MonoBehaviour
     public void Share(int score)
     {
         string message = Translator.Translate("shareScore").Replace("{0}", score.ToString());
-        MyDebug.Log("ShareManager: sharing is not available on this platform: " + message);
+        Device.DeviceServices.NotAvailable("sharing (" + message + ")");
     }
 }
