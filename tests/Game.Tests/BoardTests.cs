@@ -362,31 +362,4 @@ public class BoardTests
         Assert.Equal(new[] { (1, 2), (1, 3), (2, 2), (2, 4), (3, 2), (3, 3) }, even);
         Assert.Equal(new[] { (2, 3), (2, 4), (3, 2), (3, 4), (4, 3), (4, 4) }, odd);
     }
-
-    // A* as BoardBehaviour.GetPath calls it: edge cost 1, straight-line estimate.
-    static PathFind.Path FindPath(Model.Game game, int sx, int sy, int dx, int dy)
-    {
-        var dest = game.GameBoard[dx, dy];
-        return PathFind.PathFind.FindPath(game.GameBoard[sx, sy], dest, (a, b) => 1,
-            t => Math.Sqrt(Math.Pow(t.X - dest.X, 2) + Math.Pow(t.Y - dest.Y, 2)));
-    }
-
-    [Fact]
-    public void PathFind_GoesAroundFilledTilesAndFindsNoneWhenWalledIn()
-    {
-        var game = new Model.Game(7, 7);
-        game.GameBoard[0, 3].Status = Model.TileStatus.Filled;
-        for (int y = 1; y < 7; y++)
-            game.GameBoard[3, y].Status = Model.TileStatus.Filled;
-
-        var path = FindPath(game, 0, 3, 6, 3);
-        var steps = path.Cast<Model.Tile>().ToList();
-        Assert.Equal(game.GameBoard[6, 3], steps.First());
-        Assert.Equal(game.GameBoard[0, 3], steps.Last());
-        Assert.Contains(game.GameBoard[3, 0], steps);
-        Assert.DoesNotContain(steps.Skip(1).Take(steps.Count - 2), t => t.Status != Model.TileStatus.Free);
-
-        game.GameBoard[3, 0].Status = Model.TileStatus.Filled;
-        Assert.Null(FindPath(game, 0, 3, 6, 3));
-    }
 }

@@ -3,6 +3,8 @@ using UnityEngine;
 using UnityEngine.Headless;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // Plays the program as the host does: starts it on a data folder, clicks by name and lets time pass.
 static class Play
 {

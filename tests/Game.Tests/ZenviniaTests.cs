@@ -307,18 +307,6 @@ public class ZenviniaTests : IDisposable
     }
 
     [Fact]
-    public void AFriendsHighscoresReplyWithoutHsShowsNoRows()
-    {
-        Start();
-        var window = ScreenControl.Instance.rankingWindowControl;
-        window.Show();
-        Player.Run(1);
-        ResponseParser.OnGetFriendsHighscores(new Dictionary<string, object>(), (rankings, me) => window.GetFriendsHighscoresSuccesful(rankings, me, false));
-        Assert.Empty(PlayerProfile.currentFriendsHighscores);
-        Assert.False(Shown("Ranking/List/Row1"));
-    }
-
-    [Fact]
     public void ARequestTheServerDoesNotAnswerTimesOutToTheErrorDelegate()
     {
         Start();

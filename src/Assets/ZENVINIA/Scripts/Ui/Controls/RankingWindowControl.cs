@@ -213,7 +213,7 @@ namespace ZENVINIA
 			if (userRanking != null)
 				PlayerProfile.positionInRanking = userRanking.realRank;
 
-			PlayerProfile.currentFriendsHighscores = new List<Ranking>(rankingsArray ?? new Ranking[0]);
+			PlayerProfile.currentFriendsHighscores = new List<Ranking>(rankingsArray);
 
 			foreach (var rankling in PlayerProfile.currentFriendsHighscores)
 			{
