@@ -16,10 +16,4 @@ public static class MyDebug
         lock (sync)
             Debug.LogWarning(message);
     }
-
-    public static void LogError(object message)
-    {
-        lock (sync)
-            Debug.LogError(message);
-    }
 }

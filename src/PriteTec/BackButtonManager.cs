@@ -5,8 +5,6 @@ public class BackButtonManager : MonoBehaviour
 {
     public static BackButtonManager Instance;
 
-    public bool IsLocked;
-
     private void Awake()
     {
         Instance = this;
@@ -14,11 +12,9 @@ public class BackButtonManager : MonoBehaviour
 
     public void Lock()
     {
-        IsLocked = true;
     }
 
     public void LockFree()
     {
-        IsLocked = false;
     }
 }

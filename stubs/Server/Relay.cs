@@ -3,7 +3,6 @@
 //   {"op":"join_random","bet":N}            the oldest open random room with that bet and one player, else a new one
 //   {"op":"create","room":NAME,"bet":N}     a new named room
 //   {"op":"join","room":NAME,"bet":N}       the named room (it must be open, have one player and the same bet)
-//   {"op":"leave"}
 //   {"op":"event","code":C,"data":{...}}    passed on to the other player in the room
 // and receive:
 //   {"op":"joined","room":NAME,"slot":1|2,"bet":N}    slot 1 opened the room, slot 2 joined it
@@ -112,9 +111,6 @@ namespace GameServer
                         break;
                     case "join":
                         Join(peer, message);
-                        break;
-                    case "leave":
-                        LeaveRoom(peer);
                         break;
                     case "event":
                         PassOn(peer, message);

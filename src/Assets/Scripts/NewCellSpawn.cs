@@ -3,6 +3,5 @@
 /// </summary>
 public enum NewCellSpawn
 {
-	Auto,
-	None
+	Auto
 }

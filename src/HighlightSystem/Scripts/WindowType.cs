@@ -1,6 +1,5 @@
 namespace ButtonsHighlightSystem {
     public enum WindowType {
-        NONE,
         MAIN,
         POPUP
     }

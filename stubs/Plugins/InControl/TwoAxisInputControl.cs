@@ -26,7 +26,6 @@ namespace InControl
 
         public float X { get { return axes.Current.x; } }
         public float Y { get { return axes.Current.y; } }
-        public Vector2 Value { get { return axes.Current; } }
 
         public void Filter(TwoAxisInputControl twoAxisInputControl, float deltaTime)
         {

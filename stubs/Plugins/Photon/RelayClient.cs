@@ -58,11 +58,6 @@ namespace ExitGames.Client.Photon
             Write(new JObject { { "op", "join" }, { "room", name }, { "bet", bet } });
         }
 
-        public void Leave()
-        {
-            Write(new JObject { { "op", "leave" } });
-        }
-
         public void Send(byte code, Hashtable data)
         {
             Write(new JObject { { "op", "event" }, { "code", code }, { "data", ToJson(data) } });

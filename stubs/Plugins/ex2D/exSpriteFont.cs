@@ -1,8 +1,7 @@
-// Stand-in for ex2D's exSpriteFont (bitmap-font text of the ex2D sprite plugin): holds the text and colour it shows.
+// Stand-in for ex2D's exSpriteFont (bitmap-font text of the ex2D sprite plugin): holds the text it shows.
 using UnityEngine;
 
 public class exSpriteFont : MonoBehaviour
 {
     public string text = "";
-    public Color color = Color.white;
 }

@@ -16,7 +16,6 @@ namespace IxlaVel.Gaming.Engine
         public GameObject SelectedState;
 
         public bool IsDisabled;
-        public bool IsSelected;
 
         private void OnMouseUpAsButton()
         {
@@ -35,7 +34,6 @@ namespace IxlaVel.Gaming.Engine
 
         public void SetSelcted(bool isSelected)
         {
-            IsSelected = isSelected;
             if (NormalState != null)
                 NormalState.SetActive(!isSelected);
             if (SelectedState != null)

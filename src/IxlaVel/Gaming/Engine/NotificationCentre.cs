@@ -27,21 +27,9 @@ namespace IxlaVel.Gaming.Engine
                 list.Add(observer);
         }
 
-        public void RemoveObserver(Component observer, string name)
-        {
-            List<Component> list;
-            if (observers.TryGetValue(name, out list))
-                list.Remove(observer);
-        }
-
         public void PostNotification(Component sender, string name)
         {
             PostNotification(new Notification(sender, name));
-        }
-
-        public void PostNotification(Component sender, string name, object data)
-        {
-            PostNotification(new Notification(sender, name, data));
         }
 
         public void PostNotification(Notification notification)

@@ -8,8 +8,8 @@ namespace ZENVINIA
     /// A duel of several rounds against one opponent, seen from the player's side, as the server sends it
     /// (the whole "ReportScore" reply, "BI", the elements of "CB"):
     /// "OId" opponent id, "ON" opponent nickname, "OG" opponent is a guest, "TR" total rounds, "CR" current round (0-based),
-    /// "IC" is completed, "PT" is the player's turn, "PW"/"OW" rounds won by the player/opponent,
-    /// "PST"/"OST" score texts of the last played round, "RW" winner of the last round ("player", "opponent", "draw"),
+    /// "IC" is completed, "PT" is the player's turn,
+    /// "OST" the opponent's score text of the last played round, "RW" winner of the last round ("player", "opponent", "draw"),
     /// "SAD" the ghost url to upload the player's additional data to.
     /// </summary>
     public class Battle
@@ -21,9 +21,6 @@ namespace ZENVINIA
         public int currentRound;
         public bool isCompleted;
         public bool isPlayersTurn;
-        public int playerWins;
-        public int opponentWins;
-        public string playerScoreText;
         public string opponentScoreText;
         public Result.Winner roundWinner = Result.Winner.None;
         public string battleAdditionalData;
@@ -37,9 +34,6 @@ namespace ZENVINIA
             currentRound = GetInt(data, "CR");
             isCompleted = GetBool(data, "IC");
             isPlayersTurn = GetBool(data, "PT");
-            playerWins = GetInt(data, "PW");
-            opponentWins = GetInt(data, "OW");
-            playerScoreText = GetString(data, "PST");
             opponentScoreText = GetString(data, "OST");
             battleAdditionalData = GetString(data, "SAD");
 

@@ -10,8 +10,7 @@ namespace ZENVINIA
 		public enum DoesOverrideWindowControlTakingControl
 		{
 			DontOverride,
-			TakesControl,
-			DoesNotTakeControl
+			TakesControl
 		}
 
 		public DoesOverrideWindowControlTakingControl doesOverrideWindowControlTakingControl = DoesOverrideWindowControlTakingControl.DontOverride;

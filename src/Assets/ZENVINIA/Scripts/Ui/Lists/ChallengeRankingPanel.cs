@@ -20,8 +20,6 @@ namespace ZENVINIA
 		/// <summary>True for the rows of the regular list (not the animated bar, not a popup).</summary>
 		public bool isRegularUserRankingPanel = true;
 
-		public Ranking displayedRanking;
-
 		public override void DisplayValue(object value)
 		{
 			DisplayValue(value, true);
@@ -34,7 +32,6 @@ namespace ZENVINIA
 		{
 			if (value == null)
 			{
-				displayedRanking = null;
 				gameObject.SetActive(false);
 				return;
 			}
@@ -42,7 +39,6 @@ namespace ZENVINIA
 			gameObject.SetActive(true);
 
 			Ranking ranking = (Ranking)value;
-			displayedRanking = ranking;
 
 			rankText.text = ranking.rank;
 			nameText.text = string.IsNullOrEmpty(ranking.nickname) ? "Guest" : ranking.nickname;
