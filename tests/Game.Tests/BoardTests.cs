@@ -207,17 +207,25 @@ public class BoardTests
         Assert.Equal(before, Board());
     }
 
-    [Fact]
-    public void Undo_WithoutCoinsLeadsToTheStore()
+    // A move on a board of one tile, then the Undo menu's answer; returns the board before the move.
+    static int[,] AnswerUndoAfterAMove(int coins, string answer)
     {
         StartClassic();
-        G.PProgress.Coins = 0;
+        G.PProgress.Coins = coins;
         SetBoard((x, y) => x == 0 && y == 0 ? 2 : 0);
+        var before = Board();
         Move(0, 0, 5, 4);
         Click("Menu/Undo");
         Player.Run(1);
-        Click("UndoMenu/Yes");
+        Click("UndoMenu/" + answer);
         Player.Run(1);
+        return before;
+    }
+
+    [Fact]
+    public void Undo_WithoutCoinsLeadsToTheStore()
+    {
+        AnswerUndoAfterAMove(0, "Yes");
         Assert.Equal("You do not have enough coins.", Text("Popup/Message"));
         Click("Popup/Yes");
         Player.Run(2);
@@ -227,15 +235,7 @@ public class BoardTests
     [Fact]
     public void Undo_WithCoinsRestoresThePreviousBoard()
     {
-        StartClassic();
-        G.PProgress.Coins = 100;
-        SetBoard((x, y) => x == 0 && y == 0 ? 2 : 0);
-        var before = Board();
-        Move(0, 0, 5, 4);
-        Click("Menu/Undo");
-        Player.Run(1);
-        Click("UndoMenu/Yes");
-        Player.Run(1);
+        var before = AnswerUndoAfterAMove(100, "Yes");
         Assert.Equal(before, Board());
         Assert.Equal(80, G.PProgress.Coins);
     }
@@ -243,14 +243,7 @@ public class BoardTests
     [Fact]
     public void Undo_DeclinedMidGameGoesBackToTheBoard()
     {
-        StartClassic();
-        G.PProgress.Coins = 100;
-        SetBoard((x, y) => x == 0 && y == 0 ? 2 : 0);
-        Move(0, 0, 5, 4);
-        Click("Menu/Undo");
-        Player.Run(1);
-        Click("UndoMenu/No");
-        Player.Run(1);
+        AnswerUndoAfterAMove(100, "No");
         Assert.False(Player.Find("PowerUps/Screen").activeInHierarchy);
         Assert.Equal("Game Play", GameEngine.CurrentLayer);
     }

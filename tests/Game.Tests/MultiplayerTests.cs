@@ -77,6 +77,13 @@ public class MultiplayerTests : System.IDisposable
         return MyTurn();
     }
 
+    // The other's board is full: the game is over for both
+    void EndTheGame()
+    {
+        Send(GameEvents.GameOver, "reason", "1");
+        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "Game Over", 10));
+    }
+
     static bool MyTurn()
     {
         return Board.IsTurn && Play.Text("TurnMine/TimerText") != "";
@@ -154,8 +161,7 @@ public class MultiplayerTests : System.IDisposable
         Match();
         Board.MyScore = 0; // a lost game (spawned tiles may have merged for the program): no payout
         Board.OpScore = 30;
-        Send(GameEvents.GameOver, "reason", "1");
-        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "Game Over", 10));
+        EndTheGame();
         Send(GameEvents.ReMatch, "ask", "");
         Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "MPReplayRequest"));
         var old = Board; // the new scene may come before the answer reaches the other
@@ -169,8 +175,7 @@ public class MultiplayerTests : System.IDisposable
     public void ADeclinedRematchTellsTheAsker()
     {
         Match();
-        Send(GameEvents.GameOver, "reason", "1");
-        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "Game Over", 10));
+        EndTheGame();
         Play.Click("Rematch", 0);
         Assert.True(TestServers.RunUntil(() => Got(GameEvents.ReMatch) != null));
         Send(GameEvents.ReMatch, "response", "no");
@@ -192,8 +197,7 @@ public class MultiplayerTests : System.IDisposable
     public void BothGoingHomeAtGameOverLeaveTheMainMenuAsItIs()
     {
         Match();
-        Send(GameEvents.GameOver, "reason", "1");
-        Assert.True(TestServers.RunUntil(() => GameEngine.CurrentLayer == "Game Over", 10));
+        EndTheGame();
         Play.Click("GameOver/Home", 0);
         Player.Step(0.05f);
         Assert.Equal("MainMenu", Application.loadedLevelName);
