@@ -36,10 +36,5 @@ namespace UnityEngine
         {
             return JsonConvert.DeserializeObject<T>(json, settings);
         }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            JsonConvert.PopulateObject(json, objectToOverwrite, settings);
-        }
     }
 }

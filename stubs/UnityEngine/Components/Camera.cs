@@ -9,49 +9,17 @@ namespace UnityEngine
         public bool orthographic;
         public Color backgroundColor = new Color(0.192156866f, 0.3019608f, 0.4745098f, 0f);
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
         public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        public Texture targetTexture;
         float m_Aspect = -1f;
-
-        public static Camera current { get { return main; } }
-
-        // The enabled camera tagged "MainCamera" on an active object, else the first enabled one.
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (Object o in FindObjectsOfType(typeof(Camera)))
-                {
-                    Camera c = (Camera)o;
-                    if (!c.isActiveAndEnabled) continue;
-                    if (c.gameObject.CompareTag("MainCamera")) return c;
-                    if (first == null) first = c;
-                }
-                return first;
-            }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return Array.FindAll(Array.ConvertAll(FindObjectsOfType(typeof(Camera)), o => (Camera)o), c => c.isActiveAndEnabled); }
-        }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
         public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
-        public Rect pixelRect { get { return new Rect(Screen.width * rect.x, Screen.height * rect.y, pixelWidth, pixelHeight); } }
         public float aspect
         {
             get { return m_Aspect > 0f ? m_Aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
             set { m_Aspect = value; }
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         // Half the view's height at distance z in front of the camera.
         float HalfHeight(float z)
@@ -73,13 +41,5 @@ namespace UnityEngine
             if (h == 0f || w == 0f) return new Vector3(0.5f, 0.5f, local.z);
             return new Vector3(local.x / (2f * w) + 0.5f, local.y / (2f * h) + 0.5f, local.z);
         }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(Div(p.x - pixelRect.x, pixelWidth), Div(p.y - pixelRect.y, pixelHeight), p.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(pixelRect.x + p.x * pixelWidth, pixelRect.y + p.y * pixelHeight, p.z); }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
-
-        static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-
-        public void Render() { }
     }
 }

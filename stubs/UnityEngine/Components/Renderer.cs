@@ -6,23 +6,10 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        bool m_Enabled = true;
         Material[] m_Materials = new Material[0];
         bool m_Instanced;                       // material[0] already instanced for this renderer
-        bool m_AllInstanced;                    // materials[1..] too
         Vector3 m_BoundsSize = Vector3.one;
         Vector3 m_BoundsOffset = Vector3.zero;
-        int m_SortingOrder;
-        string m_SortingLayerName = "Default";
-        int m_SortingLayerID;
-
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return true; } }
-        public bool receiveShadows = true;
-        public bool castShadows;
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value ?? "Default"; } }
-        public int sortingLayerID { get { return m_SortingLayerID; } set { m_SortingLayerID = value; } }
 
         public Material sharedMaterial
         {
@@ -45,27 +32,6 @@ namespace UnityEngine
                 return m_Materials[0];
             }
             set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; m_Instanced = true; }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_Instanced = m_AllInstanced = false; }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                if (m_Materials.Length > 0) { Material first = material; }
-                if (!m_AllInstanced)
-                {
-                    for (int i = 1; i < m_Materials.Length; i++) m_Materials[i] = Instance(m_Materials[i]);
-                    m_AllInstanced = true;
-                }
-                return (Material[])m_Materials.Clone();
-            }
-            set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_Instanced = m_AllInstanced = true; }
         }
 
         static Material Instance(Material shared)
@@ -93,7 +59,7 @@ namespace UnityEngine
         internal override void OnAfterClone()
         {
             m_Materials = (Material[])m_Materials.Clone();
-            m_Instanced = m_AllInstanced = false;
+            m_Instanced = false;
         }
     }
 
@@ -103,8 +69,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
 
         public override Bounds bounds
         {
@@ -123,13 +87,8 @@ namespace UnityEngine
     {
         List<Vector3> m_Positions = new List<Vector3>();
         public bool useWorldSpace = true;
-        public bool loop;
         public float startWidth = 1f;
         public float endWidth = 1f;
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
-        public int numCornerVertices;
-        public int numCapVertices;
 
         public int positionCount
         {
@@ -141,7 +100,6 @@ namespace UnityEngine
                 while (m_Positions.Count < value) m_Positions.Add(Vector3.zero);
             }
         }
-        public int numPositions { get { return positionCount; } set { positionCount = value; } }
 
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position)
@@ -149,17 +107,6 @@ namespace UnityEngine
             if (index < 0 || index >= m_Positions.Count) throw new ArgumentOutOfRangeException("index");
             m_Positions[index] = position;
         }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
-        public void SetPositions(Vector3[] positions) { m_Positions = new List<Vector3>(positions ?? new Vector3[0]); }
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, m_Positions.Count);
-            for (int i = 0; i < n; i++) positions[i] = m_Positions[i];
-            return n;
-        }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-        public float widthMultiplier { get { return startWidth; } set { startWidth = value; endWidth = value; } }
 
         // The box around the line's points (in world space), widened by the line's width.
         public override Bounds bounds
@@ -191,16 +138,6 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time = 5f;
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
-        public float minVertexDistance = 0.1f;
-        public bool autodestruct;
-        public bool emitting = true;
-        public int positionCount { get { return 0; } }
-
         public void Clear() { }
     }
 }

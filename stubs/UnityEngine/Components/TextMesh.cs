@@ -8,14 +8,6 @@ namespace UnityEngine
         public string text = "";
         public Color color = Color.white;
         public Font font;
-        public int fontSize;
-        public FontStyle fontStyle = FontStyle.Normal;
         public float characterSize = 1f;
-        public float lineSpacing = 1f;
-        public float tabSize = 4f;
-        public float offsetZ;
-        public bool richText = true;
-        public TextAnchor anchor = TextAnchor.UpperLeft;
-        public TextAlignment alignment = TextAlignment.Left;
     }
 }

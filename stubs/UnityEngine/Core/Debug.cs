@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         static readonly object gate = new object();
 
-        public static bool isDebugBuild { get { return true; } }
-
         static void Write(string level, object message, Object context)
         {
             string text = message == null ? "Null" : message.ToString();
@@ -17,16 +15,9 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("", message, null); }
-        public static void Log(object message, Object context) { Write("", message, context); }
         public static void LogWarning(object message) { Write("Warning: ", message, null); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message, context); }
         public static void LogError(object message) { Write("Error: ", message, null); }
-        public static void LogError(object message, Object context) { Write("Error: ", message, context); }
         public static void LogException(Exception exception) { Write("Error: ", exception, null); }
-        public static void LogException(Exception exception, Object context) { Write("Error: ", exception, context); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args), null); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args), null); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args), null); }
         public static void Break() { }
     }
 }

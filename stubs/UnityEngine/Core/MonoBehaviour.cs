@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour (headless player): coroutines, Invoke timers and print; messages are sent by the player.
+// Stand-in for Unity's MonoBehaviour (headless player): coroutines and Invoke timers; messages are sent by the player.
 using System.Collections;
 using UnityEngine.Headless;
 
@@ -17,8 +17,6 @@ namespace UnityEngine
             Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
             return null;
         }
-        public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, c => ReferenceEquals(c.routine, routine)); }
-        public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, c => ReferenceEquals(c, routine)); }
         public void StopCoroutine(string methodName) { Scheduler.Stop(this, c => c.methodName == methodName); }
         public void StopAllCoroutines() { Scheduler.Stop(this, c => true); }
 
@@ -26,9 +24,5 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.Invoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -68,16 +68,10 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static bool HasKey(string key) { lock (gate) return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (gate) { if (Values.Remove(key)) Write(); } }
-        public static void DeleteAll() { lock (gate) { Values.Clear(); Write(); } }
         public static void Save() { lock (gate) Write(); }
 
         internal static void DropCache() { lock (gate) values = null; }

@@ -8,7 +8,5 @@ namespace UnityEngine
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static string deviceModel { get { return "Headless PC"; } }
         public static string deviceName { get { return Environment.MachineName; } }
-        public static string deviceUniqueIdentifier { get { return "headless-" + Environment.MachineName; } }
-        public static string deviceID { get { return deviceUniqueIdentifier; } }
     }
 }

@@ -3,17 +3,13 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float s_LevelLoadTime;
-
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float timeSinceLevelLoad { get { return time - s_LevelLoadTime; } }
 
         internal static void Advance(float dt)
         {
@@ -26,7 +22,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = unscaledTime = s_LevelLoadTime = 0f;
+            time = deltaTime = unscaledDeltaTime = unscaledTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }

@@ -16,14 +16,11 @@ namespace UnityEngine
         bool done;
         byte[] body = new byte[0];
         string err;
-        Dictionary<string, string> headers = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             HttpRequestMessage request;
             try
             {
@@ -39,7 +36,7 @@ namespace UnityEngine
                     request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
                 }
             }
-            catch (Exception e) { Finish(null, e.Message, null); return; }
+            catch (Exception e) { Finish(null, e.Message); return; }
             Send(request);
         }
 
@@ -50,35 +47,26 @@ namespace UnityEngine
                 using (HttpResponseMessage response = await client.SendAsync(request, cancel.Token).ConfigureAwait(false))
                 {
                     byte[] data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    var h = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    foreach (var kv in response.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
-                    foreach (var kv in response.Content.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
-                    h["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                     string e = response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase;
-                    Finish(data, e, h);
+                    Finish(data, e);
                 }
             }
-            catch (Exception e) { Finish(null, e.Message, null); }
+            catch (Exception e) { Finish(null, e.Message); }
         }
 
-        void Finish(byte[] data, string error, Dictionary<string, string> h)
+        void Finish(byte[] data, string error)
         {
-            lock (gate) { body = data ?? new byte[0]; err = error; if (h != null) headers = h; done = true; }
+            lock (gate) { body = data ?? new byte[0]; err = error; done = true; }
         }
 
-        public string url { get; private set; }
         public bool isDone { get { lock (gate) return done; } }
         public override bool keepWaiting { get { return !isDone; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public string error { get { lock (gate) return err; } }
         public byte[] bytes { get { lock (gate) return body; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-        public Dictionary<string, string> responseHeaders { get { lock (gate) return headers; } }
-        public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public void Dispose() { cancel.Cancel(); }
 
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s ?? ""); }
-        public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s ?? ""); }
     }
 
     public class WWWForm
@@ -90,7 +78,6 @@ namespace UnityEngine
             if (fields.Length > 0) fields.Append('&');
             fields.Append(WWW.EscapeURL(fieldName)).Append('=').Append(WWW.EscapeURL(value));
         }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public byte[] data { get { return Encoding.UTF8.GetBytes(fields.ToString()); } }
         public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's yield instructions (headless player): Coroutine, WaitForSeconds(Realtime), WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation.
+// Stand-in for Unity's yield instructions (headless player): Coroutine, WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation.
 using System.Collections;
 
 namespace UnityEngine
@@ -13,7 +13,7 @@ namespace UnityEngine
         internal bool done;
         internal object wait;       // what the routine last yielded
         internal int waitFrame;     // frame of that yield
-        internal float waitUntil;   // for WaitForSeconds(Realtime)
+        internal float waitUntil;   // for WaitForSeconds
         internal Coroutine() { }
     }
 
@@ -24,7 +24,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -34,18 +33,9 @@ namespace UnityEngine
         public void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done = true;
         public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

@@ -122,13 +122,6 @@ namespace UnityEngine.Headless
             return path;
         }
 
-        // "A/B" matches a suffix of the path; "/A/B" the whole path.
-        public static bool PathMatches(GameObject go, string path)
-        {
-            string full = PathOf(go);
-            return path.StartsWith("/") ? full == path.Substring(1) : full == path || full.EndsWith("/" + path);
-        }
-
         public static IEnumerable<GameObject> Roots()
         {
             foreach (GameObject go in Objects.ToArray())
@@ -152,7 +145,6 @@ namespace UnityEngine.Headless
             foreach (GameObject root in Roots()) if (!root.m_DontDestroy) DestroyNow(root);
             pendingDestroy.RemoveAll(p => p.Key.m_Destroyed);
             Application.s_LoadedLevelName = name;
-            Time.s_LevelLoadTime = Time.time;
             try { Scenes[name](); } catch (Exception e) { Debug.LogException(e); }
         }
 

@@ -105,7 +105,7 @@ namespace UnityEngine.Headless
             if (!HasHandler(go))
                 foreach (Transform t in go.GetComponentsInChildren<Transform>()) if (HasHandler(t.gameObject)) { go = t.gameObject; break; }
             Input.Click(go.transform.position);
-            PointerEventData data = new PointerEventData { position = new Vector2(Input.mousePosition.x, Input.mousePosition.y), pointerPress = go };
+            PointerEventData data = new PointerEventData();
             foreach (Component c in Handlers(go)) if (c is IPointerDownHandler h) Safe(() => h.OnPointerDown(data));
             foreach (Component c in Handlers(go)) if (c is MonoBehaviour b) Messages.Call(b, "OnMouseDown");
             foreach (Component c in Handlers(go)) if (c is IPointerUpHandler h) Safe(() => h.OnPointerUp(data));

@@ -112,10 +112,5 @@ namespace UnityEngine.Headless
         {
             foreach (Timer t in timers) if (ReferenceEquals(t.owner, owner) && (name == null || t.name == name)) t.dead = true;
         }
-
-        public static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return timers.Exists(t => !t.dead && ReferenceEquals(t.owner, owner) && (name == null || t.name == name));
-        }
     }
 }

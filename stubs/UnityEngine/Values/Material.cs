@@ -6,10 +6,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-
-        public int maximumLOD = -1;
-        public bool isSupported { get { return true; } }
 
         public Shader() { }
 
@@ -23,22 +19,6 @@ namespace UnityEngine
                 if (!found.TryGetValue(name, out s) || s == null) { s = new Shader(); s.name = name; found[name] = s; }
                 return s;
             }
-        }
-
-        public static int PropertyToID(string name)
-        {
-            lock (ids)
-            {
-                int id;
-                if (!ids.TryGetValue(name, out id)) { id = ids.Count + 1; ids[name] = id; }
-                return id;
-            }
-        }
-
-        internal static string IDToName(int id)
-        {
-            lock (ids) { foreach (KeyValuePair<string, int> p in ids) if (p.Value == id) return p.Key; }
-            return "";
         }
     }
 
@@ -62,51 +42,19 @@ namespace UnityEngine
 
         public Material(Shader shader) { m_Owner = m_InstanceID; m_Shader = shader; name = shader != null ? shader.name : ""; }
         public Material(Material source) { name = source.name; CopyPropertiesFromMaterial(source); m_Shader = source.m_Shader; m_RenderQueue = source.m_RenderQueue; }
-        public Material(string contents) { m_Owner = m_InstanceID; name = ""; m_Shader = Shader.Find("Standard"); }
 
         public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
-        public int renderQueue { get { return m_RenderQueue >= 0 ? m_RenderQueue : 2000; } set { m_RenderQueue = value; } }
-        public string[] shaderKeywords { get { return new List<string>(m_Keywords).ToArray(); } set { Own(); m_Keywords = new HashSet<string>(value ?? new string[0]); } }
-        public int passCount { get { return 1; } }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
         public void SetColor(string name, Color value) { Own(); m_Colors[name] = value; }
         public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : (name == "_Color" ? Color.white : Color.clear); }
-        public void SetFloat(string name, float value) { Own(); m_Floats[name] = value; }
-        public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
-        public void SetInt(string name, int value) { Own(); m_Floats[name] = value; }
-        public int GetInt(string name) { return (int)GetFloat(name); }
-        public void SetVector(string name, Vector4 value) { Own(); m_Vectors[name] = value; }
-        public Vector4 GetVector(string name) { Vector4 v; return m_Vectors.TryGetValue(name, out v) ? v : Vector4.zero; }
         public void SetTexture(string name, Texture value) { Own(); m_Textures[name] = value; }
         public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
         public void SetTextureScale(string name, Vector2 value) { Own(); m_TexScales[name] = value; }
         public Vector2 GetTextureScale(string name) { Vector2 v; return m_TexScales.TryGetValue(name, out v) ? v : Vector2.one; }
-        public void SetTextureOffset(string name, Vector2 value) { Own(); m_TexOffsets[name] = value; }
-        public Vector2 GetTextureOffset(string name) { Vector2 v; return m_TexOffsets.TryGetValue(name, out v) ? v : Vector2.zero; }
-
-        public void SetColor(int id, Color value) { SetColor(Shader.IDToName(id), value); }
-        public Color GetColor(int id) { return GetColor(Shader.IDToName(id)); }
-        public void SetFloat(int id, float value) { SetFloat(Shader.IDToName(id), value); }
-        public float GetFloat(int id) { return GetFloat(Shader.IDToName(id)); }
-        public void SetTexture(int id, Texture value) { SetTexture(Shader.IDToName(id), value); }
-        public Texture GetTexture(int id) { return GetTexture(Shader.IDToName(id)); }
-
-        // A property exists once it was set; "_Color" and "_MainTex" exist on every stand-in shader.
-        public bool HasProperty(string name)
-        {
-            return name == "_Color" || name == "_MainTex" || m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name)
-                || m_Vectors.ContainsKey(name) || m_Textures.ContainsKey(name);
-        }
-        public bool HasProperty(int id) { return HasProperty(Shader.IDToName(id)); }
-
-        public void EnableKeyword(string keyword) { Own(); m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { Own(); m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {
