@@ -120,6 +120,16 @@ public class MultiplayerTests : System.IDisposable
         Player.Run(2);
     }
 
+    // Every cell's value, in the order of the cells' names.
+    static string Tiles()
+    {
+        var cells = new List<string>();
+        foreach (var t in Object.FindObjectsOfType<TileBehaviour>())
+            cells.Add(t.transform.parent.name + "=" + t.CurrentValue);
+        cells.Sort();
+        return string.Join(",", cells);
+    }
+
     [Fact]
     public void ARandomMatchStartsAMultiplayerGameWithBothBetsPaid()
     {
@@ -218,7 +228,8 @@ public class MultiplayerTests : System.IDisposable
         Assert.True(G.IsBotPlay);
         Assert.Equal(450, G.PProgress.Coins);
         Assert.True(TestServers.RunUntil(() => Board.IsBotTurn, 30));
-        Assert.True(TestServers.RunUntil(MyTurn, 30));
+        string before = Tiles();
+        Assert.True(TestServers.RunUntil(() => Tiles() != before, 30)); // the bot moves, the player does nothing
     }
 
     [Fact]
