@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using ExitGames.Client.Photon;
 using GameServer;
@@ -37,12 +38,12 @@ public class MultiplayerTests : System.IDisposable
     static GUtility G { get { return Singleton<GUtility>.Me; } }
     static BoardBehaviour Board { get { return Singleton<BoardBehaviour>.Me; } }
 
-    // The program on a data folder holding these coins (tutorial done), on the multiplayer screen.
-    void Start(int coins)
+    // The program on a data folder holding these coins (tutorial done unless a first time), on the multiplayer screen.
+    void Start(int coins, bool firstTime = false)
     {
         string data = Play.NewData();
         Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "PlayerProgress.json"), "{\"Coins\":" + coins + ",\"IsTutorial\":false}");
+        File.WriteAllText(Path.Combine(data, "PlayerProgress.json"), "{\"Coins\":" + coins + (firstTime ? "}" : ",\"IsTutorial\":false}"));
         Player.Reset();
         Player.DataPath = data;
         TestServers.UsePorts(relay.Port, http.Port);
@@ -103,16 +104,16 @@ public class MultiplayerTests : System.IDisposable
             return got.FindLast(e => e.Key == code).Value;
     }
 
-    // Taps one of the board's tiles, then a free cell (the board takes a second tap 0.1 s after the first).
+    // Taps one of the board's tiles, then a free cell beside it (the board takes a second tap 0.1 s after the first).
     static void Move()
     {
         TileBehaviour from = null, to = null;
         Assert.True(TestServers.RunUntil(() =>
         {
-            foreach (var t in Object.FindObjectsOfType<TileBehaviour>())
-                if (t.Tile != null && t.Tile.Status == Model.TileStatus.Free) to = t;
-                else if (t.Tile != null) from = t;
-            return from != null && to != null;
+            var tiles = Object.FindObjectsOfType<TileBehaviour>();
+            from = System.Array.Find(tiles, t => t.Tile != null && t.Tile.Status != Model.TileStatus.Free && t.Tile.EmptyNeighbours.Any());
+            to = from == null ? null : System.Array.Find(tiles, t => from.Tile.EmptyNeighbours.Contains(t.Tile));
+            return to != null;
         }));
         Player.Click(from.gameObject);
         Thread.Sleep(150);
@@ -230,6 +231,18 @@ public class MultiplayerTests : System.IDisposable
         Assert.True(TestServers.RunUntil(() => Board.IsBotTurn, 30));
         string before = Tiles();
         Assert.True(TestServers.RunUntil(() => Tiles() != before, 30)); // the bot moves, the player does nothing
+    }
+
+    [Fact]
+    public void AFirstTimePlayersMoveInABotGameIsMade()
+    {
+        Start(500, true);
+        Play.Click("Random", 2);
+        Play.Click("Bet50", 0);
+        Assert.True(TestServers.RunUntil(() => Application.loadedLevelName == "GamePlay" && MyTurn(), 30));
+        string before = Tiles();
+        Move();
+        Assert.NotEqual(before, Tiles());
     }
 
     [Fact]

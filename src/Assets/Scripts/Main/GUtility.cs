@@ -368,10 +368,15 @@ public class GUtility : Singleton<GUtility>
 	{
 		int index;
 		int.TryParse(args.Data, out index);
-		// a first-time player's single-player game is the tutorial, on Classic
+		// a first-time player's single-player game is the tutorial, on Classic; a multiplayer game counts as having passed it
 		if (PProgress.IsTutorial && index != (int)GameType.Multiplayer)
 		{
 			index = (int)GameModes.Classic;
+		}
+		else if (PProgress.IsTutorial)
+		{
+			PProgress.IsTutorial = false;
+			SavePProgres();
 		}
 		MyDebug.Log("GUtility::StartGame => mode " + index);
 
