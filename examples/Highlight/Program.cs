@@ -71,9 +71,10 @@ public static class Program
         Push(pad, -1f, 0f, "left (no pad)");
     }
 
-    // The stick pushed for one frame, then back at rest.
+    // The stick pushed for one frame, then back at rest; the manager takes a move 0.2 s after the last.
     static void Push(InputDevice pad, float x, float y, string what)
     {
+        Player.Run(0.25f);
         pad.SetDirection(x, y);
         Frame(what);
         pad.SetDirection(0f, 0f);

@@ -67,8 +67,10 @@ public class HighlightTests
         return button;
     }
 
+    // The manager takes a move 0.2 s after the last
     void Push(float x, float y)
     {
+        Player.Run(0.25f);
         pad.SetDirection(x, y);
         Player.Step(Frame);
         pad.SetDirection(0f, 0f);
@@ -204,5 +206,25 @@ public class HighlightTests
         InputManager.AttachDevice(pad);
         Push(1f, 0f);
         Assert.Same(grid[1, 2], window.currentButton);
+    }
+
+    [Fact]
+    public void AWrapAroundRowOfInactiveButtonsLeadsNowhere()
+    {
+        BuildGrid();
+        grid[0, 2].AddButton(grid[0, 0], MenuDirection.RIGHT);
+        for (int column = 0; column < 3; column++)
+            grid[0, column].gameObject.SetActive(false);
+        Assert.Null(grid[0, 0].GetButtonFromDirection(MenuDirection.RIGHT));
+    }
+
+    [Fact]
+    public void AnInactiveWindowCollectsItsInactiveButtonsWhenAsked()
+    {
+        WindowComponent popup = NewWindow("Popup", WindowType.POPUP);
+        NewButton(popup, "Ok", Vector3.zero, Vector3.one);
+        popup.gameObject.SetActive(false);
+        popup.CollectButtonsInWindow(true);
+        Assert.Single(popup.buttons);
     }
 }

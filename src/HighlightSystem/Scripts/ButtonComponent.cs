@@ -174,7 +174,7 @@ namespace ButtonsHighlightSystem {
             return true;
         }
 
-        public ButtonComponent GetButtonFromDirection(MenuDirection dir) {
+        public ButtonComponent GetButtonFromDirection(MenuDirection dir, HashSet<ButtonComponent> visited = null) {
             int keyIndex = buttonsAround.FindIndex(delegate(NavigationHelperClass obj) {
                 return obj.direction == dir;
             });
@@ -189,9 +189,17 @@ namespace ButtonsHighlightSystem {
             }
 
             ButtonComponent tmpButtonComponent = null;
+            // the links may form a cycle: each button is searched once
+            if (visited == null) {
+                visited = new HashSet<ButtonComponent>();
+            }
+            visited.Add(this);
 
             for (int i = 0; i < buttonsAround[keyIndex].button.Count; i++) {
-                tmpButtonComponent = buttonsAround[keyIndex].button[i].GetButtonFromDirection(dir);
+                if (visited.Contains(buttonsAround[keyIndex].button[i])) {
+                    continue;
+                }
+                tmpButtonComponent = buttonsAround[keyIndex].button[i].GetButtonFromDirection(dir, visited);
                 if (tmpButtonComponent != null) {
                     return tmpButtonComponent;
                 }
@@ -281,7 +289,7 @@ namespace ButtonsHighlightSystem {
 
         public void CheckButtonActiveState(params object[] customMethodParameters) {
             if (customIsButtonActiveMethod != null) {
-                _isButtonActive = customIsButtonActiveMethod(customIsButtonActiveMethodParameters);
+                _isButtonActive = customIsButtonActiveMethod(customMethodParameters);
             } else {
                 _isButtonActive = gameObject.activeInHierarchy;
             }

@@ -185,6 +185,7 @@ namespace ButtonsHighlightSystem {
             if (currentWindow != null) {
                 currentWindow = null;
                 currentButton = null;
+                HideHighlight();
             }
         }
 
@@ -304,6 +305,7 @@ namespace ButtonsHighlightSystem {
                         }
                 }
             }
+            canMoveSelection = false;
             StartCoroutine("AllowMoveSelection");
         }
         #endregion

@@ -39,7 +39,7 @@ namespace ButtonsHighlightSystem {
             ButtonComponent[] found = GetComponentsInChildren<ButtonComponent>(includeInactive);
             for (int i = 0; i < found.Length; i++) {
                 // buttons of a window nested inside this one belong to that window
-                if (found[i].GetComponentInParent<WindowComponent>() != this) {
+                if (found[i].GetComponentInParent<WindowComponent>(includeInactive) != this) {
                     continue;
                 }
                 found[i].windowComponentReference = this;

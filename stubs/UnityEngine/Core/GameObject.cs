@@ -66,10 +66,11 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { T[] all = GetComponentsInChildren<T>(includeInactive); return all.Length > 0 ? all[0] : default(T); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> r = new List<T>(); Collect(this, typeof(T), true, includeInactive, r); return r.ToArray(); }
-        public T GetComponentInParent<T>()
+        public T GetComponentInParent<T>(bool includeInactive)
         {
             for (Transform t = m_Transform; !(t is null); t = t.m_Parent)
             {
+                if (!includeInactive && !t.m_GameObject.ActiveInTree) continue;
                 T c = t.m_GameObject.GetComponent<T>();
                 if (c != null) return c;
             }
