@@ -1,3 +1,4 @@
+using System.IO;
 using IxlaVel.Gaming.Engine;
 using UnityEngine;
 using UnityEngine.Headless;
@@ -120,5 +121,23 @@ public class MenuTests
         }
         Play.Start(data);
         Assert.True(Singleton<GUtility>.Me.PProgress.IsRemoveAds);
+        Play.Click("Settings");
+        Assert.True(Player.Find("Settings/RemoveAds").GetComponent<Button>().IsDisabled);
+        Play.Click("Settings/Close");
+        Play.Click("Menu/Store");
+        Assert.True(Player.Find("Store/RemoveAds").GetComponent<Button>().IsDisabled);
+    }
+
+    [Fact]
+    public void TheRedeemButtonShowsOnlyWhenItsParameterEnablesIt()
+    {
+        Play.Start(data);
+        Play.Click("Settings");
+        Assert.False(Player.Find("Settings/Redeem").activeSelf);
+        Play.Click("Settings/Close");
+        string parameters = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "LocalParameters.txt"));
+        Player.RegisterResource("LocalParameters", new TextAsset(parameters + "\nGAME_REDEEM_ENABLE=TRUE"));
+        Play.Click("Settings");
+        Assert.True(Player.Find("Settings/Redeem").activeSelf);
     }
 }

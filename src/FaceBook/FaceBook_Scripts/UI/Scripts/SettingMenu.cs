@@ -77,7 +77,7 @@ public partial class SettingMenu: MonoBehaviour
     {
         if(Singleton<GUtility>.Me.PProgress.IsRemoveAds)
         {
-			RemoveAdsButton.SetDisable(false);
+			RemoveAdsButton.SetDisable(true);
         } else {
 			RemoveAdsButton.SetDisable(false);
         }
@@ -106,7 +106,7 @@ public partial class SettingMenu: MonoBehaviour
         reedemButton.SetActive(false);
         string value = Singleton<GUtility>.Me.GetValvitixRemoteParameter("GAME_REDEEM_ENABLE");
         if(!string.IsNullOrEmpty(value) && value.ToUpper().Equals("TRUE")){
-            reedemButton.SetActive(false);
+            reedemButton.SetActive(true);
         }
         Singleton<GUtility>.Me.LastMenu = "SettingMenu";
         float waitTime = 0f;

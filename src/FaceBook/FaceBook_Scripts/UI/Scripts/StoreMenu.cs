@@ -46,7 +46,7 @@ public partial class StoreMenu: MonoBehaviour
     {
         if(Singleton<GUtility>.Me.PProgress.IsRemoveAds)
         {
-			RemoveAdsButton.SetDisable(false);
+			RemoveAdsButton.SetDisable(true);
         } else {
 			RemoveAdsButton.SetDisable(false);
         }
