@@ -194,6 +194,19 @@ public class MultiplayerTests : System.IDisposable
     }
 
     [Fact]
+    public void PausingWhileTheOtherIsPausedTellsTheOtherAndLosesNothing()
+    {
+        Match();
+        Send(GameEvents.PauseGame);
+        Assert.True(TestServers.RunUntil(() => Board.IsPausedByMP));
+        Player.Pause(true);
+        Assert.True(TestServers.RunUntil(() => Got(GameEvents.PauseGame) != null));
+        Player.Pause(false);
+        Assert.True(TestServers.RunUntil(() => Got(GameEvents.UnPauseGame) != null));
+        Assert.Equal(GamePlayState.Gameplay, G.GameStatus);
+    }
+
+    [Fact]
     public void WhenTheOtherLeavesTheGameIsWon()
     {
         Match();
@@ -219,8 +232,10 @@ public class MultiplayerTests : System.IDisposable
         Assert.Equal("Bob", Singleton<PhotonClient>.Me.APlayerName); // no bot match was set up
     }
 
-    [Fact]
-    public void WithNoOpponentABotGameStartsAndTheBotPlays()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void WithNoOpponentABotGameStartsAndTheBotPlays(bool oneTiming)
     {
         Start(500);
         Play.Click("Random", 2);
@@ -228,6 +243,8 @@ public class MultiplayerTests : System.IDisposable
         Assert.True(TestServers.RunUntil(() => Application.loadedLevelName == "GamePlay" && MyTurn(), 30));
         Assert.True(G.IsBotPlay);
         Assert.Equal(450, G.PProgress.Coins);
+        if (oneTiming)
+            G.BotTypes[0].Timing.RemoveRange(1, G.BotTypes[0].Timing.Count - 1);
         Assert.True(TestServers.RunUntil(() => Board.IsBotTurn, 30));
         string before = Tiles();
         Assert.True(TestServers.RunUntil(() => Tiles() != before, 30)); // the bot moves, the player does nothing

@@ -261,6 +261,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 		private DateTime pauseStart;
 		private DateTime pauseEnd;
 		public bool IsPausedByMP;
+		private bool isAppPaused;
 		private int rndGen;
 		private MyVec tmpVect;
 		private Model.TileStatus mpTileStatus;
@@ -377,7 +378,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
   {
     MyDebug.Log("BBhvr::SendPauseInfo: Send pause info");
     pauseStart = DateTime.Now;
-    IsPausedByMP = true;
+    isAppPaused = true;
     if (Singleton<GUtility>.Me.IsBotPlay)
     {
       yield break;
@@ -402,20 +403,20 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
         return;
       }
 
-      if (isPauseApp && !IsPausedByMP)
+      if (isPauseApp && !isAppPaused)
       {
         StartCoroutine(SendPauseInfo());
       }
 
-      else if (isPauseApp && IsPausedByMP)
+      else if (isPauseApp && isAppPaused)
       {
         StartCoroutine(GameOver(true, GameOverReason.YouLeave));
       }
 
-      else if (!isPauseApp && IsPausedByMP)
+      else if (!isPauseApp && isAppPaused)
       {
         pauseEnd = DateTime.Now;
-        IsPausedByMP = false;
+        isAppPaused = false;
         if ((pauseEnd - pauseStart).TotalSeconds > Singleton<GUtility>.Me.CurEMode.PauseGameOverAfter)
         {
           StartCoroutine(GameOver(true, GameOverReason.YouLeave));
@@ -4699,7 +4700,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 			
 			int listCount = Singleton<GUtility>.Me.BotTypes[0].Timing.Count;
 			
-			if(listCount > 1)
+			if(listCount > 0)
 			{
 				listCount -= 1;
 			}
