@@ -286,6 +286,28 @@ public class ZenviniaTests : IDisposable
     }
 
     [Fact]
+    public void APlayAtThePromptIntervalShowsTheAvatarPromptWhoseFreeCarPlays()
+    {
+        Start();
+        var window = ScreenControl.Instance.chooseAvatarWindowControl;
+        var category = ZENVINIAHandler.GetCategories()[0];
+        ZENVINIAStatistics.promptChallengingCounter = ZENVINIAStatistics.promptChallengingInterval - 1;
+        window.Show(category);
+        Play.Click("ChooseAvatar/Play");
+        Assert.Equal("Your car is not the best. Do you want to buy this car or watch a video and rent it for free?", Text("AvatarPrompt/Text"));
+        Play.Click("AvatarPrompt/Close");
+        window.Hide();
+
+        ZENVINIAManager.Instance.opponentAvatar = ZENVINIAHandler.GetAvatars()[2];
+        ZENVINIAStatistics.promptChallengedCounter = ZENVINIAStatistics.promptChallengedInterval - 1;
+        ZENVINIAStatistics.promptChallengedFreeCounter = ZENVINIAStatistics.promptChallengedFreeInterval - 1;
+        window.Show(category, null, true, "bob");
+        Play.Click("ChooseAvatar/Play");
+        Assert.Equal("Your opponent has better car than yours. Do you want to try this car for free?", Text("AvatarPrompt/Text"));
+        Click("AvatarPrompt/Accept", () => Application.loadedLevelName == "GamePlay");
+    }
+
+    [Fact]
     public void TheRewardPanelPopupAndHighscoreRowsShowTheirValues()
     {
         Start();

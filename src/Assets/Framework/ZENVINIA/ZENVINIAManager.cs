@@ -53,6 +53,8 @@ namespace ZENVINIA
 		private bool downloadGhost;
 		/// <summary>The opponent of the challenge being played: its report shows the result against it.</summary>
 		private Ranking challengedOpponent;
+		/// <summary>The player whose highscore info gave opponentAvatar.</summary>
+		private string opponentAvatarPlayerId;
 
 		private ChallengeModeScreenControl challengeModeScreenControl
 		{
@@ -352,7 +354,7 @@ namespace ZENVINIA
 			if (categoriesUsed)
 			{
 				Ranking opponent = ChallengeModeScreenControl.selectedOpponent;
-				bool isChallenged = opponent != null && opponent != ChallengeModeScreenControl.myRanking && opponentAvatar != null;
+				bool isChallenged = opponent != null && opponent != ChallengeModeScreenControl.myRanking && opponentAvatar != null && opponent.id == opponentAvatarPlayerId;
 
 				ZENVINIAHandler.HideChallengeScreen();
 				ZENVINIASingleton<ScreenControl>.Instance.chooseAvatarWindowControl.Show(
@@ -379,7 +381,7 @@ namespace ZENVINIA
 			ZENVINIAHandler.HideChallengeScreen();
 
 			Ranking opponent = ChallengeModeScreenControl.selectedOpponent;
-			challengedOpponent = opponent;
+			challengedOpponent = opponent != null && opponent.id != ZENVINIARequests.playerID ? opponent : null;
 
 			if (!downloadGhost || opponent == null || opponent.id == ZENVINIARequests.playerID)
 			{
@@ -398,7 +400,10 @@ namespace ZENVINIA
 		private void GetHighscoreInfoSuccessful(HighscoreInfo info, Category category, Avatar avatar)
 		{
 			if (info != null && info.avatarId != null)
+			{
 				opponentAvatar = ConfigurationManager.GetAvatar(info.avatarId);
+				opponentAvatarPlayerId = info.id;
+			}
 
 			if (info == null || string.IsNullOrEmpty(info.additionalDataUrl))
 			{

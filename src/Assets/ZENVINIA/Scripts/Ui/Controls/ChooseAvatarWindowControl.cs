@@ -64,6 +64,8 @@ namespace ZENVINIA
 							{
 								ZENVINIAStatistics.promptChallengedFreeCounter = 0;
 							}
+							ZENVINIAManager.Instance.categoryView.avatarPromptPopup.ShowPopup(ConfigurationManager.GetLowestUnavailableAvatarAboveOrEqualIfMaxGiven(ZENVINIAManager.Instance.opponentAvatar.avatarId),
+								ZENVINIAStatistics.promptChallengedFreeCounter == 0 ? AvatarPromptPopup.PromptVariant.Free : AvatarPromptPopup.PromptVariant.Regular, AvatarPromptPopup.PromptType.Challenged);
 						}
 						else
 						{
@@ -88,6 +90,8 @@ namespace ZENVINIA
 							{
 								ZENVINIAStatistics.promptChallengingFreeCounter = 0;
 							}
+							ZENVINIAManager.Instance.categoryView.avatarPromptPopup.ShowPopup(ConfigurationManager.GetLowestUnavailableAvatarAboveGiven(chooseAvatarWindowView.playerAvatarSubview.GetSelectedAvatar().avatarId),
+								ZENVINIAStatistics.promptChallengingFreeCounter == 0 ? AvatarPromptPopup.PromptVariant.Free : AvatarPromptPopup.PromptVariant.Regular, AvatarPromptPopup.PromptType.Challenging);
 						}
 						else
 						{

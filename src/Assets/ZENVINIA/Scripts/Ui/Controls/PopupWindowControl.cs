@@ -31,7 +31,7 @@ namespace ZENVINIA
 			this.positiveCallback = positiveCallback;
 			this.negativeCallback = negativeCallback;
 
-			popupWindowView.Show(messageKey, negativeCallback == null ? PopupMode.OK : PopupMode.OKCancel, null, null);
+			popupWindowView.Show(messageKey, negativeCallback == null ? PopupMode.OK : PopupMode.OKCancel, positiveButtonKey, negativeButtonKey);
 		}
 
 		void Init()

@@ -45,8 +45,7 @@ namespace ZENVINIA
 			scoreText.text = ranking.scoreText;
 			Translator.ValidateText(nameText);
 
-			if (ranking.sprite != null)
-				pictureImage.sprite = ranking.sprite;
+			pictureImage.sprite = ranking.sprite;
 
 			playerFrame.SetActive(markPlayers && ranking.id == ZENVINIARequests.playerID);
 			opponentFrame.SetActive(markPlayers && ChallengeModeScreenControl.selectedOpponent != null
