@@ -41,6 +41,7 @@ public class Achievement: ICopy<Achievement>
     public Achievement Copy() {
 		return new Achievement() {
 			AType = AType,
+			Mode = Mode,
 			AchiValue = AchiValue,
 			IOSID = IOSID,
 			SwarmID = SwarmID,

@@ -189,6 +189,8 @@ public class GUtility : Singleton<GUtility>
 	private void OnEnable()
 	{
 		PluginManager.InAppSucessEvent += InAppSucessEListner;
+		PluginManager.VideoForCoinEvent += AddInCoin;
+		PluginManager.VideoForCoinEvent += AvatarForVideoManager.VideoForAvatarWatched;
 		ZENVINIAHandler.DisableTouchesInGame += DisableTouchesEListner;
 		ZENVINIAHandler.EnableTouchesInGame += EnableTouchesEListner;
 		ZENVINIAHandler.RewardEvent += AddInCoin;
@@ -209,6 +211,8 @@ public class GUtility : Singleton<GUtility>
 	private void OnDisable()
 	{
 		PluginManager.InAppSucessEvent -= InAppSucessEListner;
+		PluginManager.VideoForCoinEvent -= AddInCoin;
+		PluginManager.VideoForCoinEvent -= AvatarForVideoManager.VideoForAvatarWatched;
 		ZENVINIAHandler.DisableTouchesInGame -= DisableTouchesEListner;
 		ZENVINIAHandler.EnableTouchesInGame -= EnableTouchesEListner;
 		ZENVINIAHandler.RewardEvent -= AddInCoin;

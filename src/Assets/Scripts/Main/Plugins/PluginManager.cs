@@ -11,6 +11,7 @@ public static class PluginManager
     public static event Action<string> FacebookLogoutEvent;
     public static event Action<string> InAppSucessEvent;
     public static event Action<string> InAppFailEvent;
+    public static event Action<int> VideoForCoinEvent;
 
     #region Parameters
 
@@ -109,11 +110,16 @@ public static class PluginManager
         return Ads.AdNetwork.IsVideoAvailable();
     }
 
+    // A video watched to the end earns the coins of the GAME_REWARD_VIDEO parameter
     public static void ShowVideoForCoin(string placement)
     {
         Ads.AdNetwork.ShowVideo(placement, watched =>
         {
             MyDebug.Log("PluginManager::ShowVideoForCoin => " + placement + (watched ? " watched" : " not watched"));
+            int reward;
+            int.TryParse(GetRemoteParameter("GAME_REWARD_VIDEO"), out reward);
+            if (watched && VideoForCoinEvent != null)
+                VideoForCoinEvent(reward);
         });
     }
 

@@ -469,9 +469,9 @@ public class WebService : Singleton<WebService> {
 		MyDebug.Log(Singleton<GUtility>.Me.PProgress.MyFBInfo.ID + " - " + id);
 		if(string.IsNullOrEmpty(Singleton<GUtility>.Me.PProgress.MyFBInfo.ID) || Singleton<GUtility>.Me.PProgress.MyFBInfo.ID.StartsWith("G_")) {
 			MyDebug.Log("Mearge stat from Guest to loged in user");
-			wins   += Singleton<GUtility>.Me.PProgress.Modes[3].MatchWon;
-			loses  += Singleton<GUtility>.Me.PProgress.Modes[3].MatchLost;
-			points += Singleton<GUtility>.Me.PProgress.MultiplayerPoints;
+			Singleton<GUtility>.Me.PProgress.Modes[3].MatchWon   += wins;
+			Singleton<GUtility>.Me.PProgress.Modes[3].MatchLost  += loses;
+			Singleton<GUtility>.Me.PProgress.MultiplayerPoints   += points;
 			isNeedUpdate = true;
 		} else if(Singleton<GUtility>.Me.PProgress.MyFBInfo.ID.Equals(id)) {
 			MyDebug.Log("Update stat for Same user");
