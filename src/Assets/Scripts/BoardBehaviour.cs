@@ -915,13 +915,13 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 				TurnUser2nd.TurnOver(false);
 				TurnMine.TurnOver(false);
 				int tmpReason;
-				if((byte)reason == 0 || reason == GameOverReason.BoardFill)
+				if(reason == GameOverReason.None || reason == GameOverReason.BoardFill)
 				{
-					tmpReason = (byte) 1;
+					tmpReason = (int)GameOverReason.BoardFill;
 				}
 				else if(reason == GameOverReason.YouLeave)
 				{
-					tmpReason = (byte) 2;
+					tmpReason = (int)GameOverReason.UserLeave;
 				}
 				else
 				{
@@ -1105,11 +1105,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 	
 	private TileBehaviour GetTileBehaviour(int x, int y)
 	{
-		GameObject go = _gameBoard[x, y];
-		
-		TileBehaviour tb = go.GetComponentInChildren<TileBehaviour>();
-		
-		return tb;
+		return _gameBoard[x, y].GetComponentInChildren<TileBehaviour>();
 	}
 
 		#endregion
@@ -1655,7 +1651,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 					while(true)
 					{
 						int ctype = UnityEngine.Random.Range(5, 7);
-						if(ctype == 5)
+						if(ctype == (int)Model.TileStatus.Player1)
 						{
 			 				pid1set++;
 			 			}
@@ -1671,7 +1667,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 						}
 					}
 
-					int ctype2 = pid1set >= pid ? 6 : 5;
+					int ctype2 = pid1set >= pid ? (int)Model.TileStatus.Player2 : (int)Model.TileStatus.Player1;
 					int rmaincells = noToGet - pidfounded.Count;
 					for(int i = 0; i < rmaincells; i++)
 					{
@@ -1732,7 +1728,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 						{
 							status = pidfounded[i];
 							
-							if(status == 6)
+							if(status == (int)Model.TileStatus.Player2)
 							{
 								rndIndex += Singleton<GUtility>.Me.CurEMode.ValueGen.Count/2; 
 							}
@@ -1843,12 +1839,10 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 						Value = nextCells[0].Fill
 					};
 					
-					string rfsd = Json.encode(vfa);
-				
 				    Hashtable ht = new Hashtable();
 			 	
 			 	ht.Add("sender", Singleton<GUtility>.Me.PProgress.MyFBInfo.ID);
-				    ht.Add("pos", rfsd);
+				    ht.Add("pos", Json.encode(vfa));
 				
 					Singleton<PhotonClient>.Me.SendData(GameEvents.RandomPlace, ht);
 				}
@@ -2062,8 +2056,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 			ColorInfo cellColor = tb.GetCellColor(tb.CurrentValue);
 				thtxtm.characterSize = cellColor.CharacterSize;
 
-			Material mt_1 = new Material(tb.TextM.GetComponent<Renderer>().material);
-			thtxtm.GetComponent<Renderer>().material = mt_1;
+			thtxtm.GetComponent<Renderer>().material = new Material(tb.TextM.GetComponent<Renderer>().material);
 
 			thtxtm.text = tb.TextM.text;
 			
@@ -2245,9 +2238,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 				//setting score
 				Vector3 destPos = IsTurn ? ScoreMine.transform.position : ScoreUser2nd.transform.position;
 				//for animatin of my multiply score
-				Color ap = destTB.TextM.color;
-				
-				StartCoroutine(ScoreEffect(destPos, tilePos, combi, ap));
+				StartCoroutine(ScoreEffect(destPos, tilePos, combi, destTB.TextM.color));
 			}
 			
 			
@@ -4080,15 +4071,15 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 						return;
 					}
 					
-					float wrteen = 0f;
-					int wstatus = 0;
+					float score = 0f;
+					int status = 0;
 					if(eventData != null)
 					{
-						wstatus = int.Parse(eventData["tstat"].ToString());
-						wrteen = float.Parse(eventData["score"].ToString());
+						status = int.Parse(eventData["tstat"].ToString());
+						score = float.Parse(eventData["score"].ToString());
 					}
 					
-					Singleton<MenuOptions>.Me.SetMPScore(wrteen, (Model.TileStatus)wstatus, false);
+					Singleton<MenuOptions>.Me.SetMPScore(score, (Model.TileStatus)status, false);
 					break;
 					
 				case GameEvents.ReMatch:
@@ -4202,7 +4193,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 			aiTiming = GetAITiming();
 			
 			Singleton<GUtility>.Me.IsTime4BM = false;
-			if(Singleton<GUtility>.Me.MoveCount4BM > Singleton<GUtility>.Me.BotTypes[0].Timing[aiTiming].BlockMoveAfter)
+			if(Singleton<GUtility>.Me.MoveCount4BM > Singleton<GUtility>.Me.BotTypes[AI_INDEX].Timing[aiTiming].BlockMoveAfter)
 			{
 				Singleton<GUtility>.Me.IsTime4BM = true;
 			}
@@ -4211,8 +4202,8 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 			
 			yield return StartCoroutine(WaitTillIsMoving());
 			
-			minWait = Singleton<GUtility>.Me.BotTypes[0].Timing[aiTiming].MinTimeNM;
-			maxWait =  Singleton<GUtility>.Me.BotTypes[0].Timing[aiTiming].MaxTimeNM;
+			minWait = Singleton<GUtility>.Me.BotTypes[AI_INDEX].Timing[aiTiming].MinTimeNM;
+			maxWait =  Singleton<GUtility>.Me.BotTypes[AI_INDEX].Timing[aiTiming].MaxTimeNM;
 			
 			float randWiat = UnityEngine.Random.Range(minWait, maxWait);
 			
@@ -4370,12 +4361,12 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 					newUniqueChain += ti.Desti.Where(ip => ip.SameChain == false).ToList().Count;
 				});
 				
-				if(!Singleton<GUtility>.Me.BotTypes[0].IsCreateSameChain && newUniqueChain > 0)
+				if(!Singleton<GUtility>.Me.BotTypes[AI_INDEX].IsCreateSameChain && newUniqueChain > 0)
 				{
 					moveableTiles.ForEach(ti => { ti.Desti.RemoveAll(d => d.SameChain == true); });
 				}
 				
-				if(!Singleton<GUtility>.Me.BotTypes[0].IsCreateSmallChain && newUniqueChain > 0)
+				if(!Singleton<GUtility>.Me.BotTypes[AI_INDEX].IsCreateSmallChain && newUniqueChain > 0)
 				{
 					
 					int removedChains = 0;
@@ -4430,8 +4421,8 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 			combMoveCount = -1;
 			noncombMoveCount = -1;
 			
-			string mc = Singleton<GUtility>.Me.BotTypes[0].CombinatonComparer.Replace(" ", string.Empty);
-			string nmc = Singleton<GUtility>.Me.BotTypes[0].NonCombinatonComparer.Replace(" ", string.Empty);
+			string mc = Singleton<GUtility>.Me.BotTypes[AI_INDEX].CombinatonComparer.Replace(" ", string.Empty);
+			string nmc = Singleton<GUtility>.Me.BotTypes[AI_INDEX].NonCombinatonComparer.Replace(" ", string.Empty);
 			
 			IComparer<MoveResult> mrc =	GetInstance(mc) as IComparer<MoveResult>;
 			IComparer<MoveResult> mrnc = GetInstance(nmc) as IComparer<MoveResult>;
@@ -4526,8 +4517,8 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 				if(oTB != null && dTB != null)
 				{
 					OnTileSelected(oTB, true);
-					minWait =  Singleton<GUtility>.Me.BotTypes[0].Timing[aiTiming].MinTimeNT;
-					maxWait = Singleton<GUtility>.Me.BotTypes[0].Timing[aiTiming].MaxTimeNT;
+					minWait =  Singleton<GUtility>.Me.BotTypes[AI_INDEX].Timing[aiTiming].MinTimeNT;
+					maxWait = Singleton<GUtility>.Me.BotTypes[AI_INDEX].Timing[aiTiming].MaxTimeNT;
 					float randWiat = UnityEngine.Random.Range(minWait, maxWait);
 					yield return StartCoroutine(GameEngine.Wait(randWiat));
 					
@@ -4696,9 +4687,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 		
 		private int GetAITiming()
 		{
-			int index;
-			
-			int listCount = Singleton<GUtility>.Me.BotTypes[0].Timing.Count;
+			int listCount = Singleton<GUtility>.Me.BotTypes[AI_INDEX].Timing.Count;
 			
 			if(listCount > 0)
 			{
@@ -4710,7 +4699,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 			
 			for(int i = 0; i < listCount; i++)
 			{
-				int std = Singleton<GUtility>.Me.BotTypes[0].Timing[i].Score4Dif;
+				int std = Singleton<GUtility>.Me.BotTypes[AI_INDEX].Timing[i].Score4Dif;
 				if(usrScore > std)
 				{
 					retVal = i;
@@ -4718,9 +4707,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 				}
 			}
 			
-			index = retVal;
-			
-			return index;
+			return retVal;
 		}
 		
 		public object GetInstance(string strFullyQualifiedName)

@@ -1369,8 +1369,7 @@ public class MultiplayerMenu : MonoBehaviour
 
     public void SetFunLiner(string data)
     {
-        string temp = data;
-        string[] tempWords = temp.Split(' ');
+        string[] tempWords = data.Split(' ');
         int charCount = 0;
         string modifiedfl = string.Empty;
         foreach(string word in tempWords)

@@ -178,7 +178,7 @@ public class WebData
         #region ADD SECURE WEB BASIC REQUIREMENT.
         MyDebug.Log("Apply creditian deatil for secure url need");
         WReq.Credentials = CredentialCache.DefaultCredentials;
-        ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+        ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
         #endregion
         WReq.Timeout = timeOut;
         WReq.Method = method.ToString().ToUpper();
@@ -261,7 +261,7 @@ public class WebData
 
             #region ADD SECURE WEB BASIC REQUIREMENT.
             WReq.Credentials = CredentialCache.DefaultCredentials;
-            ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+            ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
             #endregion
 
             WReq.Timeout = timeOut;
@@ -313,7 +313,7 @@ public class WebData
     }
     #endregion
 
-    public bool AcceptAllCertifications(object sender, X509Certificate certification, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+    public bool ValidateServerCertificate(object sender, X509Certificate certification, X509Chain chain, SslPolicyErrors sslPolicyErrors)
     {
         return sslPolicyErrors == SslPolicyErrors.None;
     }
