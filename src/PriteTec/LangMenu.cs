@@ -39,10 +39,8 @@ public class LangMenu : MonoBehaviour
     public void ChangeFlag()
     {
         string path = "LangFlag/" + GarviZoTranslator.Translator.usedLanguage;
-        Sprite _LangSprite;
         MyDebug.Log(path);
-        _LangSprite = Resources.Load<Sprite>(path) as Sprite;
-        LangFlag.sprite = _LangSprite;
+        LangFlag.sprite = Resources.Load<Sprite>(path);
     }
 
     public IEnumerator ShowLangMenu(ButtonEventArgs args)

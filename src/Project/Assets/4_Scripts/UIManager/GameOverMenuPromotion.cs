@@ -1,7 +1,7 @@
 using UnityEngine;
 using IxlaVel.Gaming.Engine;
 
-// The added half of the game-over screen: the mode's group and the cross-promotion icons. Its Facebook page
+// The game-over screen's mode groups and cross-promotion icons. Its Facebook page
 // button posts "CheckFBPage", which GUtility handles for every scene.
 public partial class GameOverMenu
 {
