@@ -52,8 +52,7 @@ namespace ZENVINIA
         /// </summary>
         public static Avatar GetLowestUnavailableAvatarAboveGiven(string avatarId)
         {
-            List<Avatar> list = GetAvatars();
-            return FirstUnavailableFrom(list.FindIndex(x => x.avatarId == avatarId) + 1);
+            return FirstUnavailableFrom(GetAvatars().FindIndex(x => x.avatarId == avatarId) + 1);
         }
 
         /// <summary>

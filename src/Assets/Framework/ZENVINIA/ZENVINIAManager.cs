@@ -113,8 +113,7 @@ namespace ZENVINIA
 			else
 				ZENVINIARequests.Init(appID, ampwfxCode);
 
-			Request request = ZENVINIARequests.GetApplicationInfo(GetApplicationInfoSuccessful);
-			Client.Instance.requestQueue.Add(request);
+			Client.Instance.requestQueue.Add(ZENVINIARequests.GetApplicationInfo(GetApplicationInfoSuccessful));
 		}
 
 		private void GetApplicationInfoSuccessful()
