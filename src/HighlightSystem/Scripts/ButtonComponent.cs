@@ -307,11 +307,11 @@ namespace ButtonsHighlightSystem {
                     _buttonBounds.size += _boundsSizeModifier * 2f;
                     _buttonBounds.center += _boundsCenterOffset;
                 } else {
-                    Collider[] columns = GetComponentsInChildren<Collider>();
-                    if (columns.Length > 0) {
-                        _buttonBounds = columns[0].bounds;
-                        for (int i = 0; i < columns.Length; i++) {
-                            _buttonBounds.Encapsulate(columns[i].bounds);
+                    Collider[] colliders = GetComponentsInChildren<Collider>();
+                    if (colliders.Length > 0) {
+                        _buttonBounds = colliders[0].bounds;
+                        for (int i = 0; i < colliders.Length; i++) {
+                            _buttonBounds.Encapsulate(colliders[i].bounds);
                         }
                         _buttonBounds.size += _boundsSizeModifier * 2f;
                         _buttonBounds.center += _boundsCenterOffset;
@@ -321,11 +321,11 @@ namespace ButtonsHighlightSystem {
                             _buttonBounds.size += _boundsSizeModifier * 2f;
                             _buttonBounds.center += _boundsCenterOffset;
                         } else {
-                            Collider2D[] columns2D = GetComponentsInChildren<Collider2D>();
-                            if (columns2D.Length > 0) {
-                                _buttonBounds = columns2D[0].bounds;
-                                for (int i = 0; i < columns2D.Length; i++) {
-                                    _buttonBounds.Encapsulate(columns2D[i].bounds);
+                            Collider2D[] colliders2D = GetComponentsInChildren<Collider2D>();
+                            if (colliders2D.Length > 0) {
+                                _buttonBounds = colliders2D[0].bounds;
+                                for (int i = 0; i < colliders2D.Length; i++) {
+                                    _buttonBounds.Encapsulate(colliders2D[i].bounds);
                                 }
                                 _buttonBounds.size += _boundsSizeModifier * 2f;
                                 _buttonBounds.center += _boundsCenterOffset;
@@ -346,13 +346,13 @@ namespace ButtonsHighlightSystem {
                                     } else {
                                         if (GetComponent<RectTransform>() != null) {
                                             RectTransform rectCollier = GetComponent<RectTransform>();
-                                            Vector3 size = rectCollier.position;
-                                            Vector3 extent = new Vector3(
+                                            Vector3 center = rectCollier.position;
+                                            Vector3 size = new Vector3(
                                                 rectCollier.lossyScale.x * rectCollier.sizeDelta.x,
                                                 rectCollier.lossyScale.y * rectCollier.sizeDelta.y,
                                                 0
                                                 );
-                                            _buttonBounds = new Bounds(size, extent);
+                                            _buttonBounds = new Bounds(center, size);
                                             _buttonBounds.size += _boundsSizeModifier * 2f;
                                             _buttonBounds.center += _boundsCenterOffset;
                                         } else {
@@ -360,13 +360,13 @@ namespace ButtonsHighlightSystem {
                                             if (rectColliers.Length > 0) {
                                                 _buttonBounds = new Bounds(rectColliers[0].position, Vector3.zero);
                                                 for (int i = 0; i < rectColliers.Length; i++) {
-                                                    Vector3 size = rectColliers[i].position;
-                                                    Vector3 extent = new Vector3(
+                                                    Vector3 center = rectColliers[i].position;
+                                                    Vector3 size = new Vector3(
                                                         rectColliers[i].lossyScale.x * rectColliers[i].sizeDelta.x,
                                                         rectColliers[i].lossyScale.y * rectColliers[i].sizeDelta.y,
                                                         0
                                                         );
-                                                    _buttonBounds.Encapsulate(new Bounds(size, extent));
+                                                    _buttonBounds.Encapsulate(new Bounds(center, size));
                                                 }
                                                 _buttonBounds.size += _boundsSizeModifier * 2f;
                                                 _buttonBounds.center += _boundsCenterOffset;
@@ -399,11 +399,11 @@ namespace ButtonsHighlightSystem {
             float[] dist = new float[n];
             Utils.IntersectingArea[] intersectings = new Utils.IntersectingArea[n];
             for (int i = 0; i < n; i++) {
-                Vector2 min = new Vector3(Mathf.Max(area.areaBounds.min.x, area.buttonsInArea[i].ButtonBounds.min.x),
+                Vector2 min = new Vector2(Mathf.Max(area.areaBounds.min.x, area.buttonsInArea[i].ButtonBounds.min.x),
                                           Mathf.Max(area.areaBounds.min.y, area.buttonsInArea[i].ButtonBounds.min.y));
                       
 
-                Vector2 max = new Vector3(Mathf.Min(area.areaBounds.max.x, area.buttonsInArea[i].ButtonBounds.max.x),
+                Vector2 max = new Vector2(Mathf.Min(area.areaBounds.max.x, area.buttonsInArea[i].ButtonBounds.max.x),
                                           Mathf.Min(area.areaBounds.max.y, area.buttonsInArea[i].ButtonBounds.max.y));
 
                 intersectings[i] = new Utils.IntersectingArea(min, max);
