@@ -925,7 +925,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour> {
 				}
 				else
 				{
-					tmpReason = (byte) reason;
+					tmpReason = (int)reason;
 				}
 
 				if(sendPhotnEvent && !Singleton<GUtility>.Me.IsBotPlay)
